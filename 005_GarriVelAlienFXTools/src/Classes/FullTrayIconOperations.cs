@@ -1,0 +1,24 @@
+using System.Windows.Forms;
+
+using GarriVel.Tools;
+
+namespace GarriVel.AlienFX.Tools.Classes
+{
+    #region Class FullTrayIconOperations
+    /// <summary>
+    /// Full mode passes balloons and menu changes straight through to the shared TrayIcon.
+    /// </summary>
+    public class FullTrayIconOperations : TrayIconOperations
+    {
+        public void ShowBalloon(string msg, IconType iconType)
+        {
+            TrayIcon.ShowBalloon(msg, iconType);
+        }
+
+        public void ChangeContextMenu(ContextMenu menu)
+        {
+            TrayIcon.ChangeContextMenu(menu);
+        }
+    }
+    #endregion
+}

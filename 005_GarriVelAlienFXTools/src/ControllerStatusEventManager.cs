@@ -1,0 +1,40 @@
+using System.Threading;
+
+namespace GarriVel.AlienFX.Tools
+{
+    /// <summary>
+    /// Each method signals a system-wide named event. The names are shared with other processes, so
+    /// renaming one breaks the signal.
+    /// </summary>
+    public class ControllerStatusEventManager
+    {
+        public void Disable()
+        {
+            var dce = new NamedEvent("DISABLE_CONTROLLER", true, false);
+            dce.Set();
+            // Nothing ever sets this local event, so the wait always times out and acts as a
+            // one-second pause after signalling.
+            var resetEvent = new AutoResetEvent(false);
+            resetEvent.Reset();
+            resetEvent.WaitOne(1000, false);
+        }
+
+        public void Enable()
+        {
+            var dce = new NamedEvent("ENABLE_CONTROLLER", true, false);
+            dce.Set();
+        }
+
+        public void Loaded()
+        {
+            var dce = new NamedEvent("UPDATE_CONTROLLER_LOADED", true, false);
+            dce.Set();
+        }
+
+        public void QuickChangeActiveThemeSet()
+        {
+            var dce = new NamedEvent("UPDATE_QUICKCHANGE_ACTIVETHEME_SET", true, false);
+            dce.Set();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace GarriVel.AlienFX.Tools
+{
+    /// <summary>
+    /// No [Flags] here, so Both is a value of its own, not Always combined with OnBatery.
+    /// </summary>
+    public enum DimLigths
+    {
+        None,
+        Both,
+        Always,
+        OnBatery
+    }
+}

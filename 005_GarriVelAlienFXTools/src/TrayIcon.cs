@@ -1,0 +1,175 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+using GarriVel.AlienFX.Tools.Classes;
+using GarriVel.Tools;
+using GarriVel.AlienFX.Tools.Properties;
+
+namespace GarriVel.AlienFX.Tools
+{
+    #region Enum IconType
+    public enum IconType
+    {
+        Error,
+        Info,
+        None,
+        Warning
+    }
+    #endregion
+    #region Interface TrayIconOperations
+    public interface TrayIconOperations
+    {
+        void ShowBalloon(string msg, IconType iconType);
+        void ChangeContextMenu(ContextMenu menu);
+    }
+    #endregion
+
+    public static class TrayIcon
+    {
+        /// <summary>
+        /// Balloon timeout in milliseconds; newer Windows versions may ignore it and apply their
+        /// own display time.
+        /// </summary>
+        private const int _timeOut = 1000;
+
+        private static NotifyIcon _icon;
+        /// <summary>
+        /// Stores the type of the last balloon so that a click only reacts to error balloons.
+        /// </summary>
+        private static IconType _lastBallonShown;
+
+        static TrayIcon()
+        {
+            _icon = new NotifyIcon();
+            _lastBallonShown = IconType.None;
+            Initialize();
+        }
+
+        public static event EventHandler DoubleClick;
+
+        /// <summary>
+        /// Shared by the static constructor and by Show/Hide when they recreate the icon after
+        /// Release.
+        /// </summary>
+        private static void Initialize()
+        {
+            _icon.Icon = ImagesLoader.AlienOFFIcon;
+            _icon.BalloonTipTitle = ApplicationSettings.ProductName;
+            _icon.Text = ApplicationSettings.ProductName;
+            _icon.BalloonTipIcon = ToolTipIcon.None;
+            _icon.BalloonTipClicked += icon_BalloonTipClicked;
+        }
+
+        /// <summary>
+        /// After Release, Show and Hide create a new icon, while the other methods do nothing until
+        /// then.
+        /// </summary>
+        public static void Release()
+        {
+            if (_icon == null) { return; }
+            _icon.BalloonTipClicked -= icon_BalloonTipClicked;
+            _icon.Dispose();
+            _icon = null;
+        }
+
+        public static void Show()
+        {
+            if (_icon == null)
+            {
+                _icon = new NotifyIcon();
+                Initialize();
+            }
+
+            _icon.Visible = true;
+        }
+
+        public static void Hide()
+        {
+            if (_icon == null)
+            {
+                _icon = new NotifyIcon();
+                Initialize();
+            }
+
+            _icon.Visible = false;
+        }
+
+        public static void ChangeToolTip(string toolTipText)
+        {
+            // NotifyIcon.Text throws for 64 or more characters, so longer text becomes 29 + " ...
+            // " + 29 = 63 characters.
+            const int MAX_SIZE = 64;
+            const int COPIED_CHARS = 29;
+
+            if (_icon == null) { return; }
+            if (toolTipText.Length >= MAX_SIZE)
+            {
+                string firstPart = toolTipText.Substring(0, COPIED_CHARS);
+                string secondPart = toolTipText.Substring(toolTipText.Length - COPIED_CHARS);
+                toolTipText = string.Format("{0} ... {1}", firstPart, secondPart);
+            }
+
+            _icon.Text = toolTipText;
+        }
+
+        public static void ChangeContextMenu(ContextMenu menu)
+        {
+            if (_icon == null) { return; }
+            _icon.ContextMenu = menu;
+            _icon.DoubleClick += icon_DoubleClick;
+        }
+
+        public static void ShowBalloon(string text, IconType iconType)
+        {
+            if (_icon == null) { return; }
+
+            switch (iconType)
+            {
+                case IconType.Error:
+                    _icon.BalloonTipIcon = ToolTipIcon.Error;
+                    break;
+                case IconType.Info:
+                    _icon.BalloonTipIcon = ToolTipIcon.Info;
+                    break;
+                case IconType.Warning:
+                    _icon.BalloonTipIcon = ToolTipIcon.Warning;
+                    break;
+                default:
+                    _icon.BalloonTipIcon = ToolTipIcon.None;
+                    break;
+            }
+
+            _lastBallonShown = iconType;
+            _icon.BalloonTipText = text;
+            _icon.ShowBalloonTip(_timeOut);
+        }
+
+        public static void ChangeIcon(Icon icon)
+        {
+            if (_icon == null) { return; }
+            _icon.Icon = icon;
+        }
+
+        private static void icon_BalloonTipClicked(object sender, EventArgs e)
+        {
+            // Only error balloons in full mode open the communication error details.
+            if (_lastBallonShown != IconType.Error) { return; }
+            if (UIModeServiceProvider.IsFullMode == false) { return; }
+
+            string msg = Resources.ControllerCommunicationErrorInfo;
+            MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), msg);
+        }
+
+        private static void OnDoubleClick()
+        {
+            // Subscribers receive null for both sender and event arguments.
+            if (DoubleClick != null) { DoubleClick(null, null); }
+        }
+
+        private static void icon_DoubleClick(object sender, EventArgs e)
+        {
+            OnDoubleClick();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace GarriVel.TouchPad.Domain
+{
+    /// <summary>
+    /// Bit masks used with AdditionalProperty values.
+    /// </summary>
+    public enum AdditionalFlag
+    {
+        SelectItemUnderPointer      = 0x8
+    }
+}

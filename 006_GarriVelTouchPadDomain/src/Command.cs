@@ -1,0 +1,10 @@
+namespace GarriVel.TouchPad.Domain
+{
+    /// <summary>
+    /// An action that runs when execute is called.
+    /// </summary>
+    public interface Command
+    {
+        void execute();
+    }
+}

@@ -1,0 +1,7 @@
+namespace GarriVel.TouchPad.Domain
+{
+    public interface Translatable
+    {
+        void translate();
+    }
+}

@@ -1,0 +1,10 @@
+namespace GarriVel.AlienFusion.Domain
+{
+	public interface IInputController
+	{
+		/// <summary>
+		/// Returns idle time in whole seconds since the last user input.
+		/// </summary>
+		int getSecondsSinceLastUserInput();
+	}
+}

@@ -1,0 +1,24 @@
+namespace UsageTacking.Domain.Classes.Helpers
+{
+    using System.Management;
+
+    public static class OSVersionProvider
+    {
+        /// <summary>
+        /// Returns the Caption of the first WMI operating system object, or an empty string when
+        /// the query returns none.
+        /// </summary>
+        public static string GetOSFriendlyName()
+        {
+            string result               = string.Empty;
+            var    searchClient         = new ManagementObjectSearcher("SELECT Caption FROM Win32_OperatingSystem");
+            foreach (ManagementObject os in searchClient.Get())
+            {
+                result = os["Caption"].ToString();
+                break;
+            }
+
+            return result;
+        }
+    }
+}
