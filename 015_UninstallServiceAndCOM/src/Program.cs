@@ -35,11 +35,11 @@ namespace UninstallServiceAndCOM
 				runProcessAndWaitForExit(fname, args2);
 
 				fname = String.Format("{0}gacutil.exe", gacutilDir);
-				args2 = "/u CyberelGalraLixTools";
+				args2 = "/u CyberelAlienFXTools";
 				runProcessAndWaitForExit(fname, args2);
 
 				fname = gacutilDir + "gacutil.exe";
-				args2 = "/u CyberelGalraLixModelResources";
+				args2 = "/u CyberelAlienFXModelResources";
 				runProcessAndWaitForExit(fname, args2);
 
 				fname = gacutilDir + "gacutil.exe";
@@ -56,44 +56,44 @@ namespace UninstallServiceAndCOM
 
 
 				fname = String.Format("{0}gacutil.exe", gacutilDir);
-				args2 = "/u GalraLix.DeviceDiscovery";
+				args2 = "/u AlienFX.DeviceDiscovery";
 				runProcessAndWaitForExit(fname, args2);
 
 
 				fname = String.Format("{0}gacutil.exe", gacutilDir);
-				args2 = "/u GalraLix.Communication.XPS";
+				args2 = "/u AlienFX.Communication.XPS";
 				runProcessAndWaitForExit(fname, args2);
 
 				fname = String.Format("{0}gacutil.exe", gacutilDir);
-				args2 = "/u GalraLix.Communication.PID0x516";
+				args2 = "/u AlienFX.Communication.PID0x516";
 				runProcessAndWaitForExit(fname, args2);
 
 				fname = String.Format("{0}gacutil.exe", gacutilDir);
-				args2 = "/u GalraLix.Communication.PID0x515";
+				args2 = "/u AlienFX.Communication.PID0x515";
 				runProcessAndWaitForExit(fname, args2);
 
 				fname = String.Format("{0}gacutil.exe", gacutilDir);
-				args2 = "/u GalraLix.Communication.PID0x514";
+				args2 = "/u AlienFX.Communication.PID0x514";
 				runProcessAndWaitForExit(fname, args2);
 
 				fname = String.Format("{0}gacutil.exe", gacutilDir);
-				args2 = "/u GalraLix.Communication.PID0x513";
+				args2 = "/u AlienFX.Communication.PID0x513";
 				runProcessAndWaitForExit(fname, args2);
 
 				fname = String.Format("{0}gacutil.exe", gacutilDir);
-				args2 = "/u GalraLix.Communication.PID0x512";
+				args2 = "/u AlienFX.Communication.PID0x512";
 				runProcessAndWaitForExit(fname, args2);
 
 				fname = String.Format("{0}gacutil.exe", gacutilDir);
-				args2 = "/u GalraLix.Communication.PID0x511";
+				args2 = "/u AlienFX.Communication.PID0x511";
 				runProcessAndWaitForExit(fname, args2);
 
 				fname = String.Format("{0}gacutil.exe", gacutilDir);
-				args2 = "/u GalraLix.Communication.Core";
+				args2 = "/u AlienFX.Communication.Core";
 				runProcessAndWaitForExit(fname, args2);
 
 				fname = String.Format("{0}gacutil.exe", gacutilDir);
-				args2 = "/u GalraLix.Communication";
+				args2 = "/u AlienFX.Communication";
 				runProcessAndWaitForExit(fname, args2);
 
 
