@@ -1,3 +1,5 @@
+using GarriVel.Tools.Classes;
+
 namespace DetectPCSystemType {
     class Program {
         /// <summary>

@@ -98,3 +98,41 @@ namespace System.Management {
         public ManagementException(string message) : base(message) { }
     }
 }
+
+namespace System.Management {
+    public class ConnectionOptions {
+        public bool EnablePrivileges { get; set; }
+    }
+
+    public class ManagementScope {
+        public ManagementScope(string path) {
+            Path = path;
+        }
+
+        public string Path { get; }
+
+        public ConnectionOptions Options { get; } = new ConnectionOptions();
+    }
+
+    public class WqlEventQuery {
+        public WqlEventQuery(string queryOrEventClassName) {
+            QueryString = queryOrEventClassName;
+        }
+
+        public string QueryString { get; set; }
+        public string EventClassName { get; set; }
+        public TimeSpan WithinInterval { get; set; }
+        public string Condition { get; set; }
+    }
+
+    /// <summary>Holds its scope and query; this machine sends it no events.</summary>
+    public class ManagementEventWatcher {
+        public ManagementEventWatcher(ManagementScope scope, WqlEventQuery query) {
+            Scope = scope;
+            Query = query;
+        }
+
+        public ManagementScope Scope { get; }
+        public WqlEventQuery Query { get; }
+    }
+}

@@ -1,8 +1,8 @@
 using System;
 using System.Management;
 
-namespace DetectPCSystemType {
-    public class PCSystemTypeReaderClass {
+namespace GarriVel.Tools.Classes {
+    public class PCSystemTypeReaderClass : PCSystemTypeReader {
         public WmiAPIMap WmiApiMap { get; set; }
         public ushort ForVista {
             get {

@@ -1,8 +1,8 @@
 using System;
 using System.Management;
 
-namespace DetectPCSystemType {
-    public class WmiAPIMap {
+namespace GarriVel.Tools.Classes {
+    public class WmiAPIMap : WmiAPI {
         public ManagementObjectCollection GetInstances(String query) {
             return GetInstances(query, null);
         }
