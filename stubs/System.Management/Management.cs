@@ -1,6 +1,6 @@
 // Stand-in for WMI (System.Management): Mono's build of it throws NotImplementedException.
 // It answers "SELECT ... FROM <Class>" queries from a small data file describing this machine:
-// wmi.xml beside this assembly, or the file that the WMI_DATA environment variable names.
+// wmi.xml beside the program, or the file that the WMI_DATA environment variable names.
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -26,7 +26,7 @@ namespace System.Management {
                 throw new ManagementException("Invalid query");
             string className = match.Groups[1].Value;
             string path = Environment.GetEnvironmentVariable("WMI_DATA") ??
-                Path.Combine(Path.GetDirectoryName(typeof(ManagementObjectSearcher).Assembly.Location), "wmi.xml");
+                Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "wmi.xml");
             IEnumerable<ManagementObject> found = XDocument.Load(path).Root.Elements()
                 .Where(e => string.Equals(e.Name.LocalName, className, StringComparison.OrdinalIgnoreCase)
                     && string.Equals((string)e.Attribute("namespace") ?? @"root\cimv2", scope, StringComparison.OrdinalIgnoreCase))
