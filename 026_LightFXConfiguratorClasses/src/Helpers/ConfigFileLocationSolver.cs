@@ -11,7 +11,7 @@ namespace LightFXConfigurator.Classes.Helpers
             // it stands.
             string userPath = string.Format("{0}\\AlienFX\\AppFX\\{1}", Environment.GetFolderPath(Environment.SpecialFolder.Personal), appFXName);
 
-            string basePath = Path.GetFullPath(string.Format("{0}\\AlienFX\\AppFX", Environment.GetFolderPath(Environment.SpecialFolder.Personal))).TrimEnd('\\') + "\\";
+            string basePath = Path.GetFullPath(string.Format("{0}\\AlienFX\\AppFX", Environment.GetFolderPath(Environment.SpecialFolder.Personal))).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             // A name such as "..\x" resolves outside the base folder and throws. Callers catch
             // this and report failure.
             if (!Path.GetFullPath(userPath).StartsWith(basePath, StringComparison.OrdinalIgnoreCase))
