@@ -28,7 +28,9 @@ namespace GarriVel.AlienFX.ModelResources.Domain
         Andromeda,
         ASM100,
         Area51R2,
-        GraphicsAmplifier
+        GraphicsAmplifier,
+        Ufo1,
+        PredatorRoy
     }
 
     public static class ModelValidator

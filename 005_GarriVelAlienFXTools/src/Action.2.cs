@@ -17,6 +17,7 @@ namespace GarriVel.AlienFX.Tools
 		Pulse = 2,
 		SetColor = 3,
 		Loop = 4,
+		HoldAndTurnOff = 5,
         PlayPowerStatus = 15,
         Keypad = 255
     }
@@ -25,7 +26,7 @@ namespace GarriVel.AlienFX.Tools
 	/// Finds lighting devices by model or by vendor and product ID, and gives the main and chassis
 	/// devices.
 	/// </summary>
-	public interface AlienFXDeviceRepository : DeviceDiscovery, IDisposable
+	public interface AlienFXDeviceRepository : GarriVel.MasterIOBoard.Communication.DeviceDiscovery, IDisposable
 	{
         System.Collections.Generic.List<AlienFXCapableDevice> AllDevices
         {

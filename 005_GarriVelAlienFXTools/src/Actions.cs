@@ -1,3 +1,4 @@
+using GarriVel.Tools;
 using System;
 using System.Collections.ObjectModel;
 using System.Data;

@@ -1,3 +1,4 @@
+using GarriVel.Tools;
 using System.Threading;
 
 namespace GarriVel.AlienFX.Tools

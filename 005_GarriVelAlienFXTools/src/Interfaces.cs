@@ -2,7 +2,6 @@ using System;
 using GarriVel.AlienFX.ModelResources.Domain;
 using System.Collections.Generic;
 using System.Windows.Media;
-using GarriVel.Cyberel.CommandCenter.Tools;
 using GarriVel.MasterIOBoard.Communication;
 using GarriVel.AlienFX.Communication;
 namespace GarriVel.AlienFX.Tools

@@ -87,6 +87,7 @@ namespace GarriVel.AlienFX.Tools
         {
             if (IsLogginValid()){
 				try {
+					Trace.WriteLine(string.Format("{0:yyyy-MM-dd HH:mm:ss} {1} {2}: {3}", DateTime.Now, level, category, note));
 					Trace.Flush();
 				}
 				catch{

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Globalization;
 using System.IO;
-using GarriVel.AlienFX.ModelResources;
+using GarriVel.AlienFX.ModelResources.Domain;
 using GarriVel.Tools;
 
 namespace GarriVel.AlienFX.Tools

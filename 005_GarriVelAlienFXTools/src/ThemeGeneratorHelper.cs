@@ -8,7 +8,7 @@ using System.Reflection;
 using GarriVel.AlienFX.Tools.Properties;
 using GarriVel.CommandCenter.Tools.Classes;
 using GarriVel.CommandCenter.Tools;
-using GarriVel.AlienFX.ModelResources;
+using GarriVel.AlienFX.ModelResources.Domain;
 
 namespace GarriVel.AlienFX.Tools
 {
@@ -56,12 +56,30 @@ namespace GarriVel.AlienFX.Tools
         }
 
         /// <summary>
+        /// The same for a third-party device, whose theme is built from the device itself.
+        /// </summary>
+        public static string GenerateTemporalSystemLedsFile(GarriVel.AlienFX.Communication.AlienFXCapableDevice device, string color, string lang)
+        {
+            try
+            {
+                ThemeDataset themeDS = GenericThemeBuilder.CreateTheme(device, color);
+                var newTempThemefileName = Path.GetTempFileName();
+                themeDS.WriteXml(newTempThemefileName, XmlWriteMode.WriteSchema);
+                return newTempThemefileName;
+            }
+            catch
+            {
+            }
+            return "";
+        }
+
+        /// <summary>
         /// In AlienFX UI mode, zones get localized resource names. In any other mode they are
         /// numbered by row order.
         /// </summary>
         private static void translateZoneNames(string lang, ThemeDataset themeDS)
         {
-            UIModeProvider uiModeProvider = ObjectFactory.NewUIModeProvider();
+            UIModeProvider uiModeProvider = GarriVel.CommandCenter.Tools.Classes.ObjectFactory.NewUIModeProvider();
             if (uiModeProvider.Mode == UIMode.AlienFX)
             {
                 translateRealNames(lang, themeDS);
@@ -154,7 +172,7 @@ namespace GarriVel.AlienFX.Tools
                             {
                                 foreach (ThemeDataset.ActionsRow actionRow in zoneRow.GetActionsRows())
                                 {
-                                    if ((int)actionRow["ActionTypeID"] != (int)ActionType.Off)
+                                    if ((int)actionRow["ActionTypeID"] != (int)ActionEnum.HoldAndTurnOff)
                                     {
                                         actionRow["Color1"] = color.ToString();
                                     }

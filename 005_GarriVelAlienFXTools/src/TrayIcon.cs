@@ -8,24 +8,16 @@ using GarriVel.AlienFX.Tools.Properties;
 
 namespace GarriVel.AlienFX.Tools
 {
-    #region Enum IconType
-    public enum IconType
-    {
-        Error,
-        Info,
-        None,
-        Warning
-    }
-    #endregion
     #region Interface TrayIconOperations
     public interface TrayIconOperations
     {
-        void ShowBalloon(string msg, IconType iconType);
+        TrayIcon Icon { set; }
+        void ShowBalloon(string msg, ToolTipIcon iconType);
         void ChangeContextMenu(ContextMenu menu);
     }
     #endregion
 
-    public static class TrayIcon
+    public class TrayIcon
     {
         /// <summary>
         /// Balloon timeout in milliseconds; newer Windows versions may ignore it and apply their
@@ -33,26 +25,37 @@ namespace GarriVel.AlienFX.Tools
         /// </summary>
         private const int _timeOut = 1000;
 
-        private static NotifyIcon _icon;
+        private NotifyIcon _icon;
         /// <summary>
         /// Stores the type of the last balloon so that a click only reacts to error balloons.
         /// </summary>
-        private static IconType _lastBallonShown;
+        private ToolTipIcon _lastBallonShown;
 
-        static TrayIcon()
+        public TrayIcon()
         {
             _icon = new NotifyIcon();
-            _lastBallonShown = IconType.None;
+            _lastBallonShown = ToolTipIcon.None;
             Initialize();
         }
 
-        public static event EventHandler DoubleClick;
+        public event EventHandler DoubleClick;
+
+        /// <summary>
+        /// Shown in a message box when an error balloon is clicked.
+        /// </summary>
+        public string BallonClickedText { get; set; }
+
+        public string BalloonTipTitle
+        {
+            get { return _icon == null ? null : _icon.BalloonTipTitle; }
+            set { if (_icon != null) _icon.BalloonTipTitle = value; }
+        }
 
         /// <summary>
         /// Shared by the static constructor and by Show/Hide when they recreate the icon after
         /// Release.
         /// </summary>
-        private static void Initialize()
+        private void Initialize()
         {
             _icon.Icon = ImagesLoader.AlienOFFIcon;
             _icon.BalloonTipTitle = ApplicationSettings.ProductName;
@@ -65,7 +68,7 @@ namespace GarriVel.AlienFX.Tools
         /// After Release, Show and Hide create a new icon, while the other methods do nothing until
         /// then.
         /// </summary>
-        public static void Release()
+        public void Release()
         {
             if (_icon == null) { return; }
             _icon.BalloonTipClicked -= icon_BalloonTipClicked;
@@ -73,7 +76,7 @@ namespace GarriVel.AlienFX.Tools
             _icon = null;
         }
 
-        public static void Show()
+        public void Show()
         {
             if (_icon == null)
             {
@@ -84,7 +87,7 @@ namespace GarriVel.AlienFX.Tools
             _icon.Visible = true;
         }
 
-        public static void Hide()
+        public void Hide()
         {
             if (_icon == null)
             {
@@ -95,7 +98,7 @@ namespace GarriVel.AlienFX.Tools
             _icon.Visible = false;
         }
 
-        public static void ChangeToolTip(string toolTipText)
+        public void ChangeToolTip(string toolTipText)
         {
             // NotifyIcon.Text throws for 64 or more characters, so longer text becomes 29 + " ...
             // " + 29 = 63 characters.
@@ -113,61 +116,47 @@ namespace GarriVel.AlienFX.Tools
             _icon.Text = toolTipText;
         }
 
-        public static void ChangeContextMenu(ContextMenu menu)
+        public void ChangeContextMenu(ContextMenu menu)
         {
             if (_icon == null) { return; }
             _icon.ContextMenu = menu;
             _icon.DoubleClick += icon_DoubleClick;
         }
 
-        public static void ShowBalloon(string text, IconType iconType)
+        public void ShowBalloon(string text, ToolTipIcon iconType)
         {
             if (_icon == null) { return; }
 
-            switch (iconType)
-            {
-                case IconType.Error:
-                    _icon.BalloonTipIcon = ToolTipIcon.Error;
-                    break;
-                case IconType.Info:
-                    _icon.BalloonTipIcon = ToolTipIcon.Info;
-                    break;
-                case IconType.Warning:
-                    _icon.BalloonTipIcon = ToolTipIcon.Warning;
-                    break;
-                default:
-                    _icon.BalloonTipIcon = ToolTipIcon.None;
-                    break;
-            }
+            _icon.BalloonTipIcon = iconType;
 
             _lastBallonShown = iconType;
             _icon.BalloonTipText = text;
             _icon.ShowBalloonTip(_timeOut);
         }
 
-        public static void ChangeIcon(Icon icon)
+        public void ChangeIcon(Icon icon)
         {
             if (_icon == null) { return; }
             _icon.Icon = icon;
         }
 
-        private static void icon_BalloonTipClicked(object sender, EventArgs e)
+        private void icon_BalloonTipClicked(object sender, EventArgs e)
         {
             // Only error balloons in full mode open the communication error details.
-            if (_lastBallonShown != IconType.Error) { return; }
+            if (_lastBallonShown != ToolTipIcon.Error) { return; }
             if (UIModeServiceProvider.IsFullMode == false) { return; }
 
-            string msg = Resources.ControllerCommunicationErrorInfo;
+            string msg = BallonClickedText;
             MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), msg);
         }
 
-        private static void OnDoubleClick()
+        private void OnDoubleClick()
         {
             // Subscribers receive null for both sender and event arguments.
             if (DoubleClick != null) { DoubleClick(null, null); }
         }
 
-        private static void icon_DoubleClick(object sender, EventArgs e)
+        private void icon_DoubleClick(object sender, EventArgs e)
         {
             OnDoubleClick();
         }

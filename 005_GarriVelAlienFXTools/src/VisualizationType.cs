@@ -14,6 +14,8 @@ namespace GarriVel.AlienFX.Tools
         ACCharging = 6,
         DCSleep = 7,
         DCWorking = 8,
-        DCLowBattery = 9
+        DCLowBattery = 9,
+        LIGHTING_TRANSITIONS = Default,
+        SPLIT_INTO_3_ZONES = Application
     }
 }

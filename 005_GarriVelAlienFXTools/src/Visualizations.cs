@@ -1,6 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
-using GarriVel.CommandCenter.Tools.Classes;
+using GarriVel.AlienFX.Tools.Classes;
 using GarriVel.Tools;
 using GarriVel.AlienFX.Tools.Properties;
 

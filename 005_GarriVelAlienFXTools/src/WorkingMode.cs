@@ -6,6 +6,8 @@ namespace GarriVel.AlienFX.Tools
     public enum WorkingMode
     {
         Basic,
-        Advanced
+        Advanced,
+        GFX = Basic,
+        DTS = Advanced
     }
 }

@@ -97,17 +97,17 @@ namespace GarriVel.AlienFX.Tools
 
     public void SetPowerStatusColors(Color ACColor, Color DCColor)
     {
-      ToList().ForEach(x => x.SetPowerStatusColors(ACColor, DCColor));
+      this.ToList().ForEach(x => x.SetPowerStatusColors(ACColor, DCColor));
     }
 
     public void SetAlternateColors(Color ACColor, Color DCColor)
     {
-      ToList().ForEach(x => x.SetAlternateColors(ACColor, DCColor));
+      this.ToList().ForEach(x => x.SetAlternateColors(ACColor, DCColor));
     }
 
     public void UpdateColorButBlack(Color color)
     {
-      ToList().ForEach(x => x.UpdateColorButBlack(color));
+      this.ToList().ForEach(x => x.UpdateColorButBlack(color));
     }
 
     public Zone GetZoneFromGroupName(string groupID)
@@ -126,7 +126,7 @@ namespace GarriVel.AlienFX.Tools
     public Zones CloneForReplication()
     {
       Zones clone = new Zones();
-      ToList().ForEach(zone => addZone(zone, clone));
+      this.ToList().ForEach(zone => addZone(zone, clone));
       return clone;
     }
 

@@ -1,3 +1,4 @@
+using GarriVel.Tools;
 using System.Collections.Generic;
 using GarriVel.AlienFX.ModelResources.Domain;
 using System.Windows.Media;

@@ -11,7 +11,6 @@ namespace GarriVel.AlienFX.Tools.Classes
     using System.Security.Permissions;
     using System.Windows;
     using System.Windows.Media;
-    using ThemeTools;
     using GarriVel.Tools;
     using Properties;
 

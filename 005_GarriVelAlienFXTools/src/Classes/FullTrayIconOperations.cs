@@ -10,14 +10,16 @@ namespace GarriVel.AlienFX.Tools.Classes
     /// </summary>
     public class FullTrayIconOperations : TrayIconOperations
     {
-        public void ShowBalloon(string msg, IconType iconType)
+        public TrayIcon Icon { get; set; }
+
+        public void ShowBalloon(string msg, ToolTipIcon iconType)
         {
-            TrayIcon.ShowBalloon(msg, iconType);
+            Icon.ShowBalloon(msg, iconType);
         }
 
         public void ChangeContextMenu(ContextMenu menu)
         {
-            TrayIcon.ChangeContextMenu(menu);
+            Icon.ChangeContextMenu(menu);
         }
     }
     #endregion

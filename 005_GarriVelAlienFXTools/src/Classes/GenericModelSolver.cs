@@ -14,21 +14,21 @@ namespace GarriVel.AlienFX.Tools.Classes
         public static string GetModel(GarriVel.AlienFX.Communication.AlienFXCapableDevice device)
         {
             // A null device reports the MISSING model rather than throwing.
-            if (device == null) return DeviceModels.MISSING.ToString(); 
+            if (device == null) return DeviceModels.Unsupported.ToString(); 
             var genericDevice = device as GarriVel.AlienFX.Communication.GenericDevice;
             if (genericDevice != null) 
             {
                 // A generic device whose resource DLL is not on disk reports GENERIC instead of
                 // its own model.
                 var file_not_present = !File.Exists(genericDevice.ResourceDLL);
-                if (file_not_present) return DeviceModels.GENERIC.ToString();
+                if (file_not_present) return DeviceModels.Generic.ToString();
             }
             return device.Model;  
         }
 
         public static string GetModel(Device device)
         {
-            if (device == null) return DeviceModels.MISSING.ToString();
+            if (device == null) return DeviceModels.Unsupported.ToString();
             // Only third-party devices are checked for a resource DLL; all others report their own
             // model.
             if (device.DeviceTypeID != DeviceType.THIRD_PARTY_DEVICE)
@@ -40,7 +40,7 @@ namespace GarriVel.AlienFX.Tools.Classes
             if (File.Exists(dllName))
                 return device.Model;
             else
-                return DeviceModels.GENERIC.ToString();
+                return DeviceModels.Generic.ToString();
         }
     }
 }

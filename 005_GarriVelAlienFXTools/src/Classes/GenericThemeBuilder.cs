@@ -99,12 +99,12 @@ namespace GarriVel.AlienFX.Tools.Classes
 
         private static void fillActionTypes()
         {
-            ds.ActionTypes.AddActionTypesRow((int)ActionTypesEnum.Morph, "Morph", false);
-            ds.ActionTypes.AddActionTypesRow((int)ActionTypesEnum.Pulse, "Pulse", false);
-            setColorActionTypeRow = ds.ActionTypes.AddActionTypesRow((int)ActionTypesEnum.SetColor, "SetColor", false);
-            ds.ActionTypes.AddActionTypesRow((int)ActionTypesEnum.Loop, "Loop", false);
+            ds.ActionTypes.AddActionTypesRow((int)ActionEnum.Morph, "Morph", false);
+            ds.ActionTypes.AddActionTypesRow((int)ActionEnum.Pulse, "Pulse", false);
+            setColorActionTypeRow = ds.ActionTypes.AddActionTypesRow((int)ActionEnum.SetColor, "SetColor", false);
+            ds.ActionTypes.AddActionTypesRow((int)ActionEnum.Loop, "Loop", false);
             // Only PlayPowerStatus gets this flag set.
-            ds.ActionTypes.AddActionTypesRow((int)ActionTypesEnum.PlayPowerStatus, "PlayPowerStatus", true);
+            ds.ActionTypes.AddActionTypesRow((int)ActionEnum.PlayPowerStatus, "PlayPowerStatus", true);
         }
 
         private static void fillVisualizationsTable()
@@ -123,9 +123,9 @@ namespace GarriVel.AlienFX.Tools.Classes
 
         private static void fillVisualizationTypesTable()
         {
-            defaultVisualizationTypesRow = ds.VisualizationTypes.AddVisualizationTypesRow((int)VisualizationTypeEnum.Default, "Default", (int)MixingTypesEnum.NoMix, false);
-            newEmailVisualizationTypesRow = ds.VisualizationTypes.AddVisualizationTypesRow((int)VisualizationTypeEnum.NewEmail, "New Email", (int)MixingTypesEnum.None, false);
-            ds.VisualizationTypes.AddVisualizationTypesRow((int)VisualizationTypeEnum.Applications, "Applications", (int)MixingTypesEnum.None, false);
+            defaultVisualizationTypesRow = ds.VisualizationTypes.AddVisualizationTypesRow((int)VisualizationType.Default, "Default", (int)MixingTypesEnum.NoMix, false);
+            newEmailVisualizationTypesRow = ds.VisualizationTypes.AddVisualizationTypesRow((int)VisualizationType.NewEmail, "New Email", (int)MixingTypesEnum.None, false);
+            ds.VisualizationTypes.AddVisualizationTypesRow((int)VisualizationType.Application, "Applications", (int)MixingTypesEnum.None, false);
         }
 
         private static void fillDeviceTypesTable()

@@ -1,3 +1,5 @@
+using GarriVel.Tools;
+
 namespace GarriVel.AlienFX.Tools.Classes
 {
     /// <summary>

@@ -11,13 +11,15 @@ namespace GarriVel.AlienFX.Tools.Classes
     /// </summary>
     public class LiteTrayIconOperations : TrayIconOperations
     {
-        public void ShowBalloon(string msg, IconType iconType)
+        public TrayIcon Icon { get; set; }
+
+        public void ShowBalloon(string msg, ToolTipIcon iconType)
         {
         }
 
         public void ChangeContextMenu(ContextMenu menu)
         {
-            TrayIcon.ChangeContextMenu(null);
+            Icon.ChangeContextMenu(null);
         }
     }
     #endregion

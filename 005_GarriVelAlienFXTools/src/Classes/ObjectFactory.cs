@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using System.Diagnostics;
+using GarriVel.AlienFX.Communication;
+using GarriVel.MasterIOBoard.Communication;
 
-using GarriVel.AlienFX.CommunicationService;
 using GarriVel.AlienFX.DeviceDiscovery;
 using GarriVel.CommandCenter.Tools;
 using GarriVel.CommandCenter.Tools.Classes;
@@ -80,6 +82,24 @@ namespace GarriVel.AlienFX.Tools.Classes
 			// Unlisted manufacturers get a null-object service rather than null, so callers need
 			// no null check.
 			return new NullApplicationSettingsService();
+		}
+
+		public static VisualizationData NewVisualizationData(ResetModifiers resetModifiers, int tempo, double shortActionDuration, bool overridePowerState, List<byte[]> packets)
+		{
+			return NewVisualizationData(LightingTransitionAnimation.NONE, resetModifiers, tempo, shortActionDuration, overridePowerState, packets);
+		}
+
+		public static VisualizationData NewVisualizationData(LightingTransitionAnimation lightingTransitionAnimation, ResetModifiers resetModifiers, int tempo, double shortActionDuration, bool overridePowerState, List<byte[]> packets)
+		{
+			return new VisualizationDataClass
+			{
+				LightingTransition = lightingTransitionAnimation,
+				TransitionType = resetModifiers,
+				Tempo = tempo,
+				ShortActionDuration = shortActionDuration,
+				OverridePowerStatus = overridePowerState,
+				Commands = packets
+			};
 		}
 
 		public static TrayIconOperations NewTrayIconOperations(TrayIcon icon)

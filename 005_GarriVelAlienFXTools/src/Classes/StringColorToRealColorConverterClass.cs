@@ -1,6 +1,7 @@
 #region
 
 using System.Collections.Generic;
+using GarriVel.Tools;
 using System.Text.RegularExpressions;
 using System.Windows.Media;
 using GarriVel.AlienFX.ModelResources.Domain;

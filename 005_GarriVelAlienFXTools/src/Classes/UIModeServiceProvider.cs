@@ -12,7 +12,7 @@ namespace GarriVel.AlienFX.Tools.Classes
         /// The provider is created once, on first use of this class, but Mode is read again on
         /// every property access.
         /// </summary>
-        private static readonly UIModeProvider uiModeProvider = ObjectFactory.NewUIModeProvider();
+        private static readonly UIModeProvider uiModeProvider = GarriVel.CommandCenter.Tools.Classes.ObjectFactory.NewUIModeProvider();
 
         public static bool IsFullMode
         {

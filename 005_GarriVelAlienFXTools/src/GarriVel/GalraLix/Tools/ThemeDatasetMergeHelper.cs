@@ -1,4 +1,4 @@
-namespace GarriVel.GalraLix.Tools
+namespace GarriVel.AlienFX.Tools
 {
     /// <summary>
     /// Copies every table of one ThemeDataset into another. Source IDs are recorded in changes so

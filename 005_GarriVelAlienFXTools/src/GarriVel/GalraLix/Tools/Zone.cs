@@ -5,7 +5,7 @@ using System.Windows.Media;
 using GarriVel.Tools;
 using System.ComponentModel;
 
-namespace GarriVel.GalraLix.Tools
+namespace GarriVel.AlienFX.Tools
 {
     /// <summary>
     /// One lighting zone of a theme. It holds its groups, its ordered actions, permission flags and
@@ -79,7 +79,7 @@ namespace GarriVel.GalraLix.Tools
         }
 
         /// <summary>
-        /// Each Is...Allowed property below tests one ModFlags bit of this value.
+        /// Each Is...Allowed property below tests one ZoneFlags bit of this value.
         /// </summary>
         private int _flags = 0x7F;
         public int Flags
@@ -90,42 +90,42 @@ namespace GarriVel.GalraLix.Tools
 
         public bool IsColorAllowed
         {
-            get { return ((_flags & (int)ModFlags.AllowColor) != 0); }
+            get { return ((_flags & (int)ZoneFlags.SetColorAllowed) != 0); }
         }
 
         public bool IsPulseAllowed
         {
-            get { return ((_flags & (int)ModFlags.AllowPulse) != 0); }
+            get { return ((_flags & (int)ZoneFlags.PulseAllowed) != 0); }
         }
 
         public bool IsMorphAllowed
         {
-            get { return ((_flags & (int)ModFlags.AllowMorph) != 0); }
+            get { return ((_flags & (int)ZoneFlags.MorphAllowed) != 0); }
         }
 
         public bool IsChangeLoopAllowed
         {
-            get { return ((_flags & (int)ModFlags.AllowChangeLoopFlag) != 0); }
+            get { return ((_flags & (int)ZoneFlags.ChangingLoopAllowed) != 0); }
         }
 
         public bool IsUpdateAllowed
         {
-            get { return ((_flags & (int)ModFlags.AllowUpdate) != 0); }
+            get { return ((_flags & (int)ZoneFlags.UpdatingActionsAllowed) != 0); }
         }
 
         public bool IsRemoveAllowed
         {
-            get { return ((_flags & (int)ModFlags.AllowRemove) != 0); }
+            get { return ((_flags & (int)ZoneFlags.RemovingActionsAllowed) != 0); }
         }
 
         public bool IsAddAllowed
         {
-            get { return ((_flags & (int)ModFlags.AllowAdd) != 0); }
+            get { return ((_flags & (int)ZoneFlags.AddingActionsAllowed) != 0); }
         }
 
         public bool ForceLoopIfActionsPresent
         {
-            get { return ((_flags & (int)ModFlags.ForceLoopIfActionsPresent) != 0); }
+            get { return ((_flags & (int)ZoneFlags.LoopIfActionPresent) != 0); }
         }
 
         public Groups Groups
