@@ -6,11 +6,11 @@ namespace GarriVel.AlienFX.Tools
     public static class GeneralSettings
     {
         /// <summary>
-        /// Evaluated once when the class loads. It is true only when running inside a visual
+        /// Evaluated once, on first use, so that the class loads where WPF is absent. It is true only when running inside a visual
         /// designer.
         /// </summary>
-        private static readonly bool isInDesignMode = DesignerProperties.GetIsInDesignMode(
-new DependencyObject());
+        private static readonly System.Lazy<bool> isInDesignMode = new System.Lazy<bool>(() => DesignerProperties.GetIsInDesignMode(
+new DependencyObject()));
 		
         public static string ProductName
         {
@@ -19,7 +19,7 @@ new DependencyObject());
 
         public static bool IsInDesignMode
         {
-            get { return isInDesignMode; }
+            get { return isInDesignMode.Value; }
         }
     }
 }

@@ -11,10 +11,12 @@ namespace GarriVel.Tools
     /// </summary>
     public static class ImagesLoader
     {
-        private static ImageSource _alienONHead;
+        // Kept as object, so that the icons load where WPF is absent.
+        private static object _alienONHead;
         private static Icon _alienONIcon;
 
-        private static ImageSource _alienOFFHead;
+        // Kept as object, so that the icons load where WPF is absent.
+        private static object _alienOFFHead;
         private static Icon _alienOFFIcon;
 
 
@@ -28,7 +30,7 @@ namespace GarriVel.Tools
                     _alienONHead = LoadImage("AlienON");
                 }
 
-                return _alienONHead;
+                return (ImageSource)_alienONHead;
             }
         }
 
@@ -54,7 +56,7 @@ namespace GarriVel.Tools
                     _alienOFFHead = LoadImage("AlienOFF");
                 }
 
-                return _alienOFFHead;
+                return (ImageSource)_alienOFFHead;
             }
         }
 
