@@ -282,7 +282,7 @@ namespace GarriVel.AlienFX.Tools
                 return (DimLigths)Enum.Parse(typeof(DimLigths), value.ToString());
             }
             catch { }
-            return DimLigths.None;
+            return DimLigths.NONECHECKED;
         }
 
         private static bool readIncludeFixedZonesInGoDark()

@@ -5,9 +5,9 @@ namespace GarriVel.AlienFX.Tools
     /// </summary>
     public enum DimLigths
     {
-        None,
-        Both,
-        Always,
-        OnBatery
+        NONECHECKED,
+        BOTHCHECKED,
+        ALWAYSCHECKED,
+        BATTERYCHECKED
     }
 }

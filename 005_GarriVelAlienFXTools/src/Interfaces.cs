@@ -31,7 +31,7 @@ namespace GarriVel.AlienFX.Tools
     /// <summary>
     /// Extends IDisposable, so whoever owns an implementation must dispose it.
     /// </summary>
-    public interface CommunicationService: IDisposable
+    public interface CommunicationService: IDisposable, VisualizationDataProvider
     {
         bool ConnectIfNeeded();
         bool Reset(ResetModifiers modifier);

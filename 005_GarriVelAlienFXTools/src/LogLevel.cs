@@ -8,5 +8,10 @@ namespace GarriVel.AlienFX.Tools
         Info,
         Warning,
         Fail,
+        Debug,
+        Trace,
+        Error,
+        debug = Debug,
+        warning = Warning
     }
 }

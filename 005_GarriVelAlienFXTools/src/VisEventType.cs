@@ -6,6 +6,8 @@ namespace GarriVel.AlienFX.Tools
     public enum VisEventType
     {
         Refresh,
-        Update
+        Update,
+        Default,
+        Lightmap
     }
 }

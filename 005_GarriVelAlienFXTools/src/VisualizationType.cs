@@ -15,6 +15,9 @@ namespace GarriVel.AlienFX.Tools
         DCSleep = 7,
         DCWorking = 8,
         DCLowBattery = 9,
+        DefaultValues = 10,
+        ModeGame = 11,
+        AmbientLight = 12,
         LIGHTING_TRANSITIONS = Default,
         SPLIT_INTO_3_ZONES = Application
     }

@@ -18,6 +18,14 @@ namespace GarriVel.Tools
         {
             return handle.Set();
         }
+
+        /// <summary>
+        /// The handle to wait on and reset.
+        /// </summary>
+        public EventWaitHandle Handle
+        {
+            get { return handle; }
+        }
     }
 
     /// <summary>

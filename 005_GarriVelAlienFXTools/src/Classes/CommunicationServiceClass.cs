@@ -227,6 +227,14 @@ namespace GarriVel.AlienFX.Tools.Classes
       return ChassisDevice.WriteFirmware(verify);
     }
     
+    /// <summary>
+    /// With the default duration of the short actions.
+    /// </summary>
+    public VisualizationData NewVisualizationData(ResetModifiers resetModifiers, int tempo, bool overridePowerState, List<byte[]> packets)
+    {
+      return NewVisualizationData(resetModifiers, tempo, ThemeManager.DEFAULT_ACTION_DURATION, overridePowerState, packets);
+    }
+
     public VisualizationData NewVisualizationData(ResetModifiers resetModifiers,
                                                   int tempo,
                                                   double shortActionDuration,

@@ -109,9 +109,9 @@ public class LightsZoneController : IDisposable {
         _threadUpdateAppWait.Reset();
         _threadUpdateApp.Start();
 
-        CommunicationService = ObjectFactory.NewCommunicationService();
+        CommunicationService = GarriVel.AlienFX.Tools.Classes.ObjectFactory.NewCommunicationService();
 
-        deviceRepository = ObjectFactory.NewAlienFXDeviceRepository();
+        deviceRepository = GarriVel.AlienFX.Tools.Classes.ObjectFactory.NewAlienFXDeviceRepository();
         deviceRepository.DevicesChanged += deviceRepositoryDevicesChanged;
         deviceRepository.DevicesAddedRemoved += deviceRepositoryDevicesChanged;
     }

@@ -1,9 +1,9 @@
 using GarriVel.CommandCenter.Tools;
 using GarriVel.CommandCenter.Tools.Classes;
-using GarriVel.GalraLix.Controller;
+using GarriVel.AlienFX.Controller;
 using GarriVel.GalraLix.Controller.Properties;
-using GarriVel.GalraLix.Tools;
-using GarriVel.GalraLix.Tools.Classes;
+using GarriVel.AlienFX.Tools;
+using GarriVel.AlienFX.Tools.Classes;
 using GarriVel.MasterIOBoard.Communication;
 using GarriVel.Tools;
 using LightFX;
@@ -24,7 +24,7 @@ namespace GarriVel.GalraLix.Controller
   public class ControllerMainForm : Form
   {
     private const int ATTEMPTS_TO_ENABLE_CONTROLLER = 12;
-    private readonly TrayIconOperations trayIconOperations = ObjectFactory.NewTrayIconOperations(GalraLixTrayIcon.Icon);
+    private readonly TrayIconOperations trayIconOperations = GarriVel.AlienFX.Tools.Classes.ObjectFactory.NewTrayIconOperations(AlienFXTrayIcon.Icon);
     private const int WM_POWERBROADCAST = 0x0218;
     private const int PBT_APMSUSPEND = 0x0004;
     private const int PBT_APMRESUMEAUTOMATIC = 0x0012;    
@@ -301,8 +301,8 @@ namespace GarriVel.GalraLix.Controller
 
     private static void setTrayIconAndTooltip(System.Drawing.Icon icon, string message)
     {
-      GalraLixTrayIcon.ChangeIcon(icon);
-      GalraLixTrayIcon.ChangeToolTip(message);
+      AlienFXTrayIcon.ChangeIcon(icon);
+      AlienFXTrayIcon.ChangeToolTip(message);
     }
 
     private void setDarkenedState(bool darkened)
@@ -337,8 +337,8 @@ namespace GarriVel.GalraLix.Controller
     private void initializeTrayIcon()
     {
       configureTrayIconContextMenu();
-      GalraLixTrayIcon.ChangeIcon(ImagesLoader.AlienOFFIcon);
-      GalraLixTrayIcon.Show();
+      AlienFXTrayIcon.ChangeIcon(ImagesLoader.AlienOFFIcon);
+      AlienFXTrayIcon.Show();
     }
 
     private void init()
@@ -455,7 +455,7 @@ namespace GarriVel.GalraLix.Controller
       }
 
       trayIconOperations.ChangeContextMenu(menu);
-      GalraLixTrayIcon.DoubleClick += trayIcon_DoubleClick;
+      AlienFXTrayIcon.DoubleClick += trayIcon_DoubleClick;
     }
 
     private bool isEnabledOnBattery()
@@ -525,7 +525,7 @@ namespace GarriVel.GalraLix.Controller
     {
       try
       {
-        var galraLixProcess = ObjectFactory.NewGalraLixProcess();
+        var galraLixProcess = GarriVel.AlienFX.Tools.Classes.ObjectFactory.NewAlienFXProcess();
         galraLixProcess.Start();
       }
       catch (Exception exc)
@@ -591,7 +591,7 @@ namespace GarriVel.GalraLix.Controller
 
       lightZoneController.Dispose();
       HookNamedEvents.SendShutdownHookNotification();
-      GalraLixTrayIcon.Release();
+      AlienFXTrayIcon.Release();
     }
 
     private void controllerMainFormLoad(object sender, EventArgs e)
