@@ -88,7 +88,7 @@ namespace GarriVel.TouchPad.App.Presenters {
 
 		public void restore() {
 			// Only an explicit No aborts the restore.
-			if (MsgBox.Show(Resources.ApplicationName.ToUpper(), Resources.RestoreDefaultValuesQuestion, MsgBoxIcon.Question, MsgBoxButtons.YesNo) == MsgBoxResult.No) return;
+			if (MsgBox.Show(Properties.Resources.ApplicationName.ToUpper(), Properties.Resources.RestoreDefaultValuesQuestion, MsgBoxIcon.Question, MsgBoxButtons.YesNo) == MsgBoxResult.No) return;
 			// Pending commands are dropped first, so a later apply cannot overwrite the restored
 			// defaults.
 			clearModelAndView();

@@ -1,5 +1,4 @@
 using System;
-using GarriVel.TouchPad.App.Commands;
 using GarriVel.TouchPad.App.Presenters;
 using GarriVel.TouchPad.Domain;
 

@@ -3,9 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
 using GarriVel.TouchPad.Domain;
-using GarriVel.TouchPad.App.Commands;
 using GarriVel.TouchPad.App.Presenters;
-using GarriVel.TouchPad.App.Model;
 
 namespace GarriVel.TouchPad.App.Views.Xaml
 {
