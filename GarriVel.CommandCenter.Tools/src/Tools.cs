@@ -45,6 +45,12 @@ namespace GarriVel.CommandCenter.Tools
         string ToString(ImageType type, string model);
     }
 
+    /// <summary>The BIOS switch that stops the battery from charging.</summary>
+    public interface BatteryChargingDisableService
+    {
+        bool IsBatteryChargingDisabled { get; set; }
+    }
+
     public interface RequiredAppArgs
     {
         string FileName { get; }
@@ -142,6 +148,11 @@ namespace GarriVel.CommandCenter.Tools.Classes
         {
             return new ImageNameFormatterClass();
         }
+
+        public static BatteryChargingDisableService NewBatteryChargingDisableService()
+        {
+            return new BatteryChargingDisableServiceClass();
+        }
     }
 
     /// <summary>
@@ -186,6 +197,28 @@ namespace GarriVel.CommandCenter.Tools.Classes
         public string ToString(ImageType type, string model)
         {
             return string.Format("{0}{1}.png", model, type);
+        }
+    }
+}
+
+namespace GarriVel.CommandCenter.Tools.Classes
+{
+    /// <summary>
+    /// The BIOS support component keeps the switch as BatteryChargingDisabled under the Command Center key.
+    /// </summary>
+    public class BatteryChargingDisableServiceClass : BatteryChargingDisableService
+    {
+        public bool IsBatteryChargingDisabled
+        {
+            get
+            {
+                object value = GarriVel.Tools.Classes.ObjectFactory.NewRegistryService(false, Registry.LocalMachine, "SOFTWARE", @"Cyberel\Command Center").GetRegistryValue("BatteryChargingDisabled");
+                return value != null && Convert.ToBoolean(value);
+            }
+            set
+            {
+                GarriVel.Tools.Classes.ObjectFactory.NewRegistryService(true, Registry.LocalMachine, "SOFTWARE", @"Cyberel\Command Center").SetRegistryValue("BatteryChargingDisabled", value);
+            }
         }
     }
 }

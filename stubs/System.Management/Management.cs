@@ -1,6 +1,7 @@
 // Stand-in for WMI (System.Management): Mono's build of it throws NotImplementedException.
 // It answers "SELECT ... FROM <Class>" queries from a small data file describing this machine:
-// wmi.xml beside the program, or the file that the WMI_DATA environment variable names.
+// wmi.xml beside the program, or the file that the WMI_DATA environment variable names; method calls are
+// recorded in wmi-calls.log beside it.
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -20,14 +21,14 @@ namespace System.Management {
             query = queryString;
         }
 
+        internal static string DataFile => Environment.GetEnvironmentVariable("WMI_DATA") ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "wmi.xml");
+
         public ManagementObjectCollection Get() {
             Match match = Regex.Match(query, @"^\s*SELECT\s+.+?\s+FROM\s+(\w+)", RegexOptions.IgnoreCase);
             if (!match.Success)
                 throw new ManagementException("Invalid query");
             string className = match.Groups[1].Value;
-            string path = Environment.GetEnvironmentVariable("WMI_DATA") ??
-                Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "wmi.xml");
-            IEnumerable<ManagementObject> found = XDocument.Load(path).Root.Elements()
+            IEnumerable<ManagementObject> found = XDocument.Load(DataFile).Root.Elements()
                 .Where(e => string.Equals(e.Name.LocalName, className, StringComparison.OrdinalIgnoreCase)
                     && string.Equals((string)e.Attribute("namespace") ?? @"root\cimv2", scope, StringComparison.OrdinalIgnoreCase))
                 .Select(e => new ManagementObject(e));
@@ -48,13 +49,23 @@ namespace System.Management {
     }
 
     public class ManagementObject {
+        readonly string className;
+
         public ManagementObject(XElement instance) {
+            className = instance.Name.LocalName;
             Properties = new PropertyDataCollection(instance.Elements().ToDictionary(p => p.Name.LocalName, Parse, StringComparer.OrdinalIgnoreCase));
         }
 
         public PropertyDataCollection Properties { get; }
 
         public object this[string propertyName] => Properties[propertyName].Value;
+
+        /// <summary>Records the call, one line "Class.Method(arguments)", in wmi-calls.log beside the data file.</summary>
+        public object InvokeMethod(string methodName, object[] args) {
+            string log = Path.Combine(Path.GetDirectoryName(ManagementObjectSearcher.DataFile), "wmi-calls.log");
+            File.AppendAllText(log, string.Format("{0}.{1}({2}){3}", className, methodName, string.Join(", ", args), Environment.NewLine));
+            return null;
+        }
 
         // A property's type is named by its "type" attribute (String when none); an array type
         // takes a comma-separated list.

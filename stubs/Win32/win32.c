@@ -60,3 +60,52 @@ void GetNativeSystemInfo(unsigned short *systemInfo)
 {
     systemInfo[0] = sizeof(void *) == 8 ? 9 : 0;
 }
+
+/* The power notifications and the input time of the power settings domain (user32 and advapi32). A
+   registration is answered with a handle; the last input is taken as this library's loading, so the user is
+   idle from the start. */
+#include <stdint.h>
+#include <time.h>
+
+static int registrations;
+static unsigned int loaded;
+
+static unsigned int ticks(void)
+{
+    struct timespec now;
+    clock_gettime(CLOCK_MONOTONIC, &now);
+    return (unsigned int)(now.tv_sec * 1000 + now.tv_nsec / 1000000);
+}
+
+__attribute__((constructor)) static void remember_loading(void)
+{
+    loaded = ticks();
+}
+
+void *RegisterPowerSettingNotification(void *recipient, void *setting, int flags)
+{
+    return (void *)(intptr_t)++registrations;
+}
+
+int UnregisterPowerSettingNotification(void *handle)
+{
+    return 1;
+}
+
+void *RegisterServiceCtrlHandlerEx(const char *name, void *handler, void *context)
+{
+    return (void *)(intptr_t)++registrations;
+}
+
+int SetServiceStatus(int handle, void *status)
+{
+    return 1;
+}
+
+struct last_input { int size; int time; };
+
+int GetLastInputInfo(struct last_input *info)
+{
+    info->time = (int)loaded;
+    return 1;
+}

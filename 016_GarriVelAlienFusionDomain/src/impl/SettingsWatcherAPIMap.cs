@@ -41,6 +41,11 @@ namespace GarriVel.AlienFusion.Domain.impl
 		public const int DEVICE_NOTIFY_SERVICE_HANDLE = 0x00000001;
 
 		public const int SERVICE_WIN32_OWN_PROCESS = 0x00000010;
+		public const int SERVICE_RUNNING = 0x00000004;
+		public const int SERVICE_ACCEPT_STOP = 0x00000001;
+		public const int SERVICE_ACCEPT_SHUTDOWN = 0x00000004;
+		public const int SERVICE_ACCEPT_POWEREVENT = 0x00000040;
+		public const int SERVICE_CONTROL_POWEREVENT = 0x0000000D;
 
 		/// <summary>
 		/// SetLastError is set so that Marshal.GetLastWin32Error can report why a zero handle came
