@@ -1,6 +1,6 @@
 // Stand-in for a lighting device and its USB driver: the connection runs through 003's real
-// ConnectionControllerClass over a simulated driver; every command the device gets is kept and written as
-// a line to the device log.
+// ConnectionControllerClass over a simulated driver; a present device takes every command, keeps it and writes it
+// as a line to the device log.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -85,11 +85,9 @@ namespace GarriVel.AlienFX.Communication.Core
                 string.Join(" ", data.Commands.Select(command => BitConverter.ToString(command).Replace("-", ""))));
         }
 
-        bool Connected => connection.API is SimulatedLightsAPI api && api.IsConnected;
-
         public bool SetVisualization(VisualizationData data)
         {
-            if (!Connected)
+            if (!IsPresent)
                 return false;
             Record("SetVisualization " + Describe(data));
             return true;
@@ -97,7 +95,7 @@ namespace GarriVel.AlienFX.Communication.Core
 
         public bool WriteVisualization(DataID id, VisualizationData data)
         {
-            if (!Connected)
+            if (!IsPresent)
                 return false;
             Stored[id] = data;
             Record("WriteVisualization " + id + " " + Describe(data));
@@ -106,7 +104,7 @@ namespace GarriVel.AlienFX.Communication.Core
 
         public bool ClearVisualization(DataID id)
         {
-            if (!Connected)
+            if (!IsPresent)
                 return false;
             Stored.Remove(id);
             Record("ClearVisualization " + id);
@@ -115,7 +113,7 @@ namespace GarriVel.AlienFX.Communication.Core
 
         public bool SetDimligths(bool dimligthsonbattery, DimLigthsMode mode, int brightness)
         {
-            if (!Connected)
+            if (!IsPresent)
                 return false;
             Record(string.Format("SetDimligths {0} {1} {2}", dimligthsonbattery, mode, brightness));
             return true;
@@ -123,7 +121,7 @@ namespace GarriVel.AlienFX.Communication.Core
 
         public bool WriteModel(string modelName)
         {
-            if (!Connected)
+            if (!IsPresent)
                 return false;
             StoredModel = modelName;
             Record("WriteModel " + modelName);
@@ -133,13 +131,13 @@ namespace GarriVel.AlienFX.Communication.Core
         public bool ReadModelFromBoard(out string response)
         {
             response = StoredModel ?? Model;
-            return Connected;
+            return IsPresent;
         }
 
         public bool GetFirmwareVersion(out int version)
         {
             version = firmware;
-            return Connected;
+            return IsPresent;
         }
 
         /// <summary>This device cannot read its colours back.</summary>

@@ -238,7 +238,5 @@ public class ControllerTests : IClassFixture<ControllerFixture> {
         Assert.True(form.IsDisposed);
         Assert.False(watchdog.IsAlive);
         Assert.Equal(disabled, settings.GetValue("Disabled"));
-        // The devices belong to the whole process: the other tests go on with them connected again.
-        GarriVel.AlienFX.Tools.Classes.ObjectFactory.AlienFXDeviceRepository.ChassisDevice.ConnectIfNeeded();
     }
 }

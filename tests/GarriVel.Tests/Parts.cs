@@ -5,10 +5,18 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+namespace System.Runtime.CompilerServices {
+    [AttributeUsage(AttributeTargets.Method)]
+    sealed class ModuleInitializerAttribute : Attribute { }
+}
+
 /// <summary>Finds the parts' builds and starts a program's own Main in this process.</summary>
 static class Parts {
-    static Parts() {
-        // Mono keeps HKLM and HKCR below MONO_REGISTRY_PATH, read once at the first registry use.
+    /// <summary>
+    /// Before any test: Mono keeps HKLM and HKCR below MONO_REGISTRY_PATH, read once at the first registry use.
+    /// </summary>
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void UseATestRegistry() {
         Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", NewFolder("registry"));
     }
 

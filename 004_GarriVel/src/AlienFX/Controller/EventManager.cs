@@ -16,7 +16,7 @@ namespace GarriVel.AlienFX.Controller
     {
         private const int MailPollInterval = 5000;
         private static Timer mailTimer;
-        private static int unreadMail = -1;
+        private static int unreadMail;
 
         private readonly NamedEvent[] namedEvents =
         {
@@ -45,7 +45,7 @@ namespace GarriVel.AlienFX.Controller
         public void StartMonitoringEvents()
         {
             StopMonitoringEMail();
-            unreadMail = -1;
+            unreadMail = 0;
             mailTimer = new Timer(state => checkMail(), null, 0, MailPollInterval);
         }
 
@@ -100,7 +100,7 @@ namespace GarriVel.AlienFX.Controller
         }
 
         /// <summary>
-        /// Tells once when unread mail arrives and once when none is left.
+        /// Tells once when unread mail arrives and once when none is left of it.
         /// </summary>
         private void checkMail()
         {
@@ -112,9 +112,9 @@ namespace GarriVel.AlienFX.Controller
                         using (RegistryKey key = accounts.OpenSubKey(account))
                             count += Convert.ToInt32(key.GetValue("MessageCount", 0));
             }
-            if (count > 0 && unreadMail <= 0 && NewEmail != null)
+            if (count > 0 && unreadMail == 0 && NewEmail != null)
                 NewEmail();
-            else if (count == 0 && unreadMail != 0 && NoEmails != null)
+            else if (count == 0 && unreadMail > 0 && NoEmails != null)
                 NoEmails();
             unreadMail = count;
         }
