@@ -78,12 +78,12 @@ namespace GarriVel.AlienFusion.Domain.impl
     /// </summary>
     public class DSSettingsReader : ISettingsReader
     {
-        public string FileName { get; set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CustomSettings.xml");
+        private readonly string fileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CustomSettings.xml");
 
         public IList<ISubGroup> readSubGroups()
         {
             var data = new DataSet();
-            data.ReadXml(FileName);
+            data.ReadXml(fileName);
             ILookup<string, DataRow> requirements = data.Tables["HardwareRequirement"].Rows.Cast<DataRow>().ToLookup(row => (string)row["OwnerId"]);
             ILookup<string, DataRow> values = data.Tables["PossibleValue"].Rows.Cast<DataRow>().ToLookup(row => (string)row["SettingId"]);
             return data.Tables["SubGroup"].Rows.Cast<DataRow>().Select(group =>
