@@ -112,11 +112,8 @@ namespace GarriVel.CommandCenter.Tools
         {
             get
             {
-                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Cyberel\Command Center"))
-                {
-                    string installDir = key?.GetValue("InstallDir") as string;
-                    return (installDir ?? AppDomain.CurrentDomain.BaseDirectory).TrimEnd('\\', '/');
-                }
+                string installDir = Classes.ObjectFactory.NewCommandCenterSettings(false).GetRegistryValue("InstallDir") as string;
+                return (installDir ?? AppDomain.CurrentDomain.BaseDirectory).TrimEnd('\\', '/');
             }
         }
     }
@@ -153,6 +150,12 @@ namespace GarriVel.CommandCenter.Tools.Classes
         {
             return new BatteryChargingDisableServiceClass();
         }
+
+        /// <summary>The values that setup keeps under HKLM\SOFTWARE\Cyberel\Command Center.</summary>
+        internal static GarriVel.Tools.RegistryService NewCommandCenterSettings(bool writable)
+        {
+            return GarriVel.Tools.Classes.ObjectFactory.NewRegistryService(writable, Registry.LocalMachine, "SOFTWARE", @"Cyberel\Command Center");
+        }
     }
 
     /// <summary>
@@ -164,7 +167,7 @@ namespace GarriVel.CommandCenter.Tools.Classes
         {
             get
             {
-                object mode = GarriVel.Tools.Classes.ObjectFactory.NewRegistryService(false, Registry.LocalMachine, "SOFTWARE", @"Cyberel\Command Center").GetRegistryValue("UIMode");
+                object mode = ObjectFactory.NewCommandCenterSettings(false).GetRegistryValue("UIMode");
                 return mode == null ? UIMode.Full : (UIMode)Enum.Parse(typeof(UIMode), mode.ToString());
             }
         }
@@ -212,12 +215,12 @@ namespace GarriVel.CommandCenter.Tools.Classes
         {
             get
             {
-                object value = GarriVel.Tools.Classes.ObjectFactory.NewRegistryService(false, Registry.LocalMachine, "SOFTWARE", @"Cyberel\Command Center").GetRegistryValue("BatteryChargingDisabled");
+                object value = ObjectFactory.NewCommandCenterSettings(false).GetRegistryValue("BatteryChargingDisabled");
                 return value != null && Convert.ToBoolean(value);
             }
             set
             {
-                GarriVel.Tools.Classes.ObjectFactory.NewRegistryService(true, Registry.LocalMachine, "SOFTWARE", @"Cyberel\Command Center").SetRegistryValue("BatteryChargingDisabled", value);
+                ObjectFactory.NewCommandCenterSettings(true).SetRegistryValue("BatteryChargingDisabled", value);
             }
         }
     }
