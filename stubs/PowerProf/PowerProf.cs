@@ -1,6 +1,7 @@
 // Stand-in for the OS power API (powrprof): the power schemes, subgroups, settings and their values kept in a
 // store of its own, powerprof.xml beside the program (or the file POWERPROF_DATA names), written back after each
-// change. Every PowerProf of a process shares the store.
+// change. Every PowerProf of a process shares the store. A setting that the store lacks reads as the OS answers
+// one it doesn't have: no name, no attributes, 0.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -80,22 +81,22 @@ namespace GarriVel.AlienFusion.Domain.impl
         public Guid PowerEnumerate(int index, Guid scheme, Guid subGroup) => group(subGroup)?.Elements("setting").Select(id).ElementAtOrDefault(index) ?? Guid.Empty;
 
         public string PowerReadFriendlyName(Guid scheme) => (string)this.scheme(scheme).Attribute("name");
-        public string PowerReadFriendlyName(Guid scheme, Guid subGroup) => (string)group(subGroup).Attribute("name");
-        public string PowerReadFriendlyName(Guid scheme, Guid subGroup, Guid setting) => (string)this.setting(subGroup, setting).Attribute("name");
+        public string PowerReadFriendlyName(Guid scheme, Guid subGroup) => (string)group(subGroup)?.Attribute("name") ?? "";
+        public string PowerReadFriendlyName(Guid scheme, Guid subGroup, Guid setting) => (string)this.setting(subGroup, setting)?.Attribute("name") ?? "";
         public string PowerReadDescription(Guid scheme) => (string)this.scheme(scheme).Attribute("description");
-        public string PowerReadDescription(Guid scheme, Guid subGroup) => (string)group(subGroup).Attribute("description");
-        public string PowerReadDescription(Guid scheme, Guid subGroup, Guid setting) => (string)this.setting(subGroup, setting).Attribute("description");
+        public string PowerReadDescription(Guid scheme, Guid subGroup) => (string)group(subGroup)?.Attribute("description") ?? "";
+        public string PowerReadDescription(Guid scheme, Guid subGroup, Guid setting) => (string)this.setting(subGroup, setting)?.Attribute("description") ?? "";
 
-        public bool isHiddenSetting(Guid subGroup, Guid setting) => ((int?)this.setting(subGroup, setting).Attribute("attributes") ?? 0) == 1;
-        public bool isRangePowerSetting(Guid subGroup, Guid setting) => this.setting(subGroup, setting).Attribute("max") != null;
-        public string PowerReadValueUnitsSpecifier(Guid subGroup, Guid setting) => (string)this.setting(subGroup, setting).Attribute("units") ?? "";
-        public int PowerReadValueMin(Guid subGroup, Guid setting) => (int)this.setting(subGroup, setting).Attribute("min");
-        public uint PowerReadValueMax(Guid subGroup, Guid setting) => (uint)this.setting(subGroup, setting).Attribute("max");
-        public int PowerReadValueInc(Guid subGroup, Guid setting) => (int)this.setting(subGroup, setting).Attribute("inc");
+        public bool isHiddenSetting(Guid subGroup, Guid setting) => ((int?)this.setting(subGroup, setting)?.Attribute("attributes") ?? 0) == 1;
+        public bool isRangePowerSetting(Guid subGroup, Guid setting) => this.setting(subGroup, setting)?.Attribute("max") != null;
+        public string PowerReadValueUnitsSpecifier(Guid subGroup, Guid setting) => (string)this.setting(subGroup, setting)?.Attribute("units") ?? "";
+        public int PowerReadValueMin(Guid subGroup, Guid setting) => (int?)this.setting(subGroup, setting)?.Attribute("min") ?? 0;
+        public uint PowerReadValueMax(Guid subGroup, Guid setting) => (uint?)this.setting(subGroup, setting)?.Attribute("max") ?? 0;
+        public int PowerReadValueInc(Guid subGroup, Guid setting) => (int?)this.setting(subGroup, setting)?.Attribute("inc") ?? 0;
 
         /// <summary>"" past the last value.</summary>
         public string PowerReadPossibleFriendlyName(int index, Guid subGroup, Guid setting) =>
-            this.setting(subGroup, setting).Elements("possible").Select(possible => possible.Value).ElementAtOrDefault(index) ?? string.Empty;
+            this.setting(subGroup, setting)?.Elements("possible").Select(possible => possible.Value).ElementAtOrDefault(index) ?? string.Empty;
 
         public int PowerReadACValueIndex(Guid scheme, Guid subGroup, Guid setting) => (int)value(scheme, setting).Attribute("ac");
         public int PowerReadDCValueIndex(Guid scheme, Guid subGroup, Guid setting) => (int)value(scheme, setting).Attribute("dc");
@@ -180,7 +181,7 @@ namespace GarriVel.AlienFusion.Domain.impl
 
         public void PowerWritePossibleFriendlyName(int index, Guid subGroup, Guid setting, string name)
         {
-            this.setting(subGroup, setting).Elements("possible").ElementAt(index).Value = name;
+            this.setting(subGroup, setting)?.Elements("possible").ElementAt(index).Value = name;
             save();
         }
 

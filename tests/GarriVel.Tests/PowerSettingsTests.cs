@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -105,10 +106,41 @@ public class PowerSettingsTests {
         Assert.Equal(5, api.PowerReadDCValueIndex(Personality.PowerSaver.Id, Settings.Display, Settings.DimValue));
     }
 
+    class Reader : ISettingsReader {
+        public IList<ISubGroup> SubGroups;
+        public IList<ISubGroup> readSubGroups() => SubGroups;
+    }
+
+    [Fact]
+    public void ASubGroupWhoseSettingsNeedMissingHardwareIsNotPublished() {
+        var fan = new Range { Id = Guid.NewGuid(), Name = "Fan speed", Description = "", Units = "" };
+        fan.HardwareRequirements.Add(new HardwareRequirement { Guid = fan.Id, WmiQuery = "SELECT * FROM Win32_Fan" });
+        var cooling = new SubGroup { Id = Guid.NewGuid(), Name = "Cooling", Description = "", Settings = new List<ISetting> { fan } };
+        PublishingManager publishing = ClassFactory.newPublishingManager();
+        publishing.Reader = new Reader { SubGroups = new List<ISubGroup> { cooling } };
+        publishing.publish();
+        Assert.Empty(publishing.VerifiedSubGroups.Single().Settings);
+        Assert.Equal("", ClassFactory.newPowerProf().PowerReadFriendlyName(Guid.Empty, cooling.Id));
+    }
+
     class Window : IWindow {
         public WindowEventHandler EventHandler { get; set; }
         public IntPtr CoreHandle => new IntPtr(7);
         public void RegisterEventHandler(IntPtr handle, WindowEventHandler function) => EventHandler = function;
+    }
+
+    /// <summary>The window gets the OS's report that a setting changed, with its id and value.</summary>
+    static void Report(Window window, int msg, Guid setting, int value) {
+        IntPtr data = Marshal.AllocHGlobal(24);
+        try {
+            Marshal.StructureToPtr(setting, data, false);
+            Marshal.WriteInt32(data, 16, 4);
+            Marshal.WriteInt32(data, 20, value);
+            bool handled = false;
+            window.EventHandler(window.CoreHandle, msg, new IntPtr(SettingsWatcherAPIMap.PBT_POWERSETTINGCHANGE), data, ref handled);
+        } finally {
+            Marshal.FreeHGlobal(data);
+        }
     }
 
     [Fact]
@@ -119,29 +151,38 @@ public class PowerSettingsTests {
         watcher.add(Settings.SleepAfter, setting => value = setting.CurrentIndex);
         watcher.start();
         Assert.True(watcher.isRunning);
-        IntPtr data = Marshal.AllocHGlobal(24);
-        try {
-            Marshal.StructureToPtr(Settings.SleepAfter, data, false);
-            Marshal.WriteInt32(data, 16, 4);
-            Marshal.WriteInt32(data, 20, 300);
-            bool handled = false;
-            window.EventHandler(window.CoreHandle, 0x0100, new IntPtr(0x8013), data, ref handled);
-            Assert.Equal(-1, value);
-            window.EventHandler(window.CoreHandle, 0x0218, new IntPtr(0x8013), data, ref handled);
-        } finally {
-            Marshal.FreeHGlobal(data);
-        }
+        Report(window, 0x0100, Settings.SleepAfter, 300);
+        Assert.Equal(-1, value);
+        Report(window, SettingsWatcherAPIMap.WM_POWERBROADCAST, Settings.SleepAfter, 300);
         watcher.stop();
         Assert.Equal(300, value);
         Assert.False(watcher.isRunning);
     }
 
+    /// <summary>The OS's AC/DC power-source setting: 0 on AC, 1 on battery.</summary>
+    static readonly Guid PowerSource = new Guid("5d3e9a59-e9d5-4b00-a6bd-ff34ff516548");
+
     [Fact]
     public void TheGpuPowerLevelFollowsThePowerSource() {
         INvService service = ClassFactory.newNvService();
         service.powerMizerChanged(new PowerBroadcastSettingOf(Guid.Empty, (int)NV_LEVEL.NVAPI_PWR_MZR_SOFT_LIMIT_MAX));
-        service.powerSourceChanged(new PowerBroadcastSettingOf(Settings.PowerStatusChange, 1));
+        service.powerSourceChanged(new PowerBroadcastSettingOf(PowerSource, 1));
         Assert.Equal(NV_LEVEL.NVAPI_PWR_MZR_SOFT_LIMIT_MAX, new NvAPI().getPowerMizerInfo(NV_PWR_SOURCE.NVAPI_PWR_SOURCE_BATT, NV_SELECT.NVAPI_INDEX_PWR_MZR_SOFT));
+    }
+
+    [Fact]
+    public void AStatusChangeWithoutDataLeavesTheGpuOnItsPowerSource() {
+        var window = new Window();
+        ISettingsWatcher watcher = ClassFactory.newSettingsWatcher(window);
+        INvService service = ClassFactory.newNvService();
+        watcher.add(PowerSource, service.powerSourceChanged);
+        watcher.start();
+        Report(window, SettingsWatcherAPIMap.WM_POWERBROADCAST, PowerSource, 1);
+        bool handled = false;
+        window.EventHandler(window.CoreHandle, SettingsWatcherAPIMap.WM_POWERBROADCAST, new IntPtr(SettingsWatcherAPIMap.PBT_APMPOWERSTATUSCHANGE), IntPtr.Zero, ref handled);
+        watcher.stop();
+        service.powerMizerChanged(new PowerBroadcastSettingOf(Guid.Empty, (int)NV_LEVEL.NVAPI_PWR_MZR_MAX_BATT));
+        Assert.Equal(NV_LEVEL.NVAPI_PWR_MZR_MAX_BATT, new NvAPI().getPowerMizerInfo(NV_PWR_SOURCE.NVAPI_PWR_SOURCE_BATT, NV_SELECT.NVAPI_INDEX_PWR_MZR_SOFT));
     }
 
     class PowerBroadcastSettingOf : IPowerBroadcastSetting {

@@ -22,9 +22,10 @@ namespace GarriVel.AlienFusion.Domain.impl
             API.PowerWriteDescription(Guid.Empty, subGroup.Id, subGroup.Description);
         }
 
+        /// <summary>A subgroup that is in the store gets its names written again when they changed.</summary>
         public void revise(ISubGroup current, ISubGroup subGroup)
         {
-            if (current == null || current.Name != subGroup.Name || current.Description != subGroup.Description)
+            if (current != null && (current.Name != subGroup.Name || current.Description != subGroup.Description))
                 publish(subGroup);
         }
 
