@@ -1,7 +1,7 @@
 namespace GarriVel.AlienFX.Tools
 {
     /// <summary>
-    /// No [Flags] here, so Both is a value of its own, not Always combined with OnBatery.
+    /// No [Flags] here, so BOTHCHECKED is a value of its own, not ALWAYSCHECKED combined with BATTERYCHECKED.
     /// </summary>
     public enum DimLigths
     {

@@ -52,7 +52,7 @@ namespace GarriVel.AlienFX.Tools
         }
 
         /// <summary>
-        /// Shared by the static constructor and by Show/Hide when they recreate the icon after
+        /// Shared by the constructor and by Show/Hide when they recreate the icon after
         /// Release.
         /// </summary>
         private void Initialize()

@@ -8,7 +8,6 @@ namespace GarriVel.MasterIOBoard.Communication
     public enum DeviceType
     {
         Chassis = 1,
-        LIGHT_FX_CORE = Chassis,
         Ambient = 2,
         Generic = 4,
         THIRD_PARTY_DEVICE = Generic,

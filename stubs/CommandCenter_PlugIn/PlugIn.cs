@@ -8,8 +8,6 @@ namespace GarriVel.CC_PlugIn
 {
     public interface IPlugInParameter
     {
-        string Name { get; }
-        object Value { get; }
     }
 
     public interface ICommandCenterPlugIn
@@ -33,10 +31,8 @@ namespace GarriVel.CC_PlugIn
 
         protected CommandCenterPlugIn(IPlugInParameter[] parameters)
         {
-            Parameters = parameters;
         }
 
-        public IPlugInParameter[] Parameters { get; private set; }
         public string PlugInName { get { return plugInName; } }
         public ImageSource IconEnabled { get; set; }
         public ImageSource IconDisabled { get; set; }
@@ -56,10 +52,7 @@ namespace GarriVel.CC_PlugIn
 
         public CommandCenter_UserControl(ICommandCenterPlugIn plugIn)
         {
-            PlugIn = plugIn;
         }
-
-        public ICommandCenterPlugIn PlugIn { get; private set; }
 
         public virtual bool Close(bool force)
         {

@@ -1,6 +1,7 @@
 // Stand-in for a lighting device and its USB driver: the connection runs through 003's real
-// ConnectionControllerClass over a simulated driver; a present device takes every command, keeps it and writes it
-// as a line to the device log.
+// ConnectionControllerClass over a simulated driver; a present device takes every command, keeps the
+// visualizations written to its memory and writes each command as a line to the device log. One that reads its
+// colours back (readsColors in devices.xml) compares given lights with the Default visualization it keeps.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,8 +38,11 @@ namespace GarriVel.AlienFX.Communication.Core
         readonly ConnectionControllerClass connection;
         readonly string log;
         readonly int firmware;
+        readonly bool readsColors;
+        /// <summary>The visualizations kept in the device's memory, by slot.</summary>
+        readonly Dictionary<DataID, VisualizationData> stored = new Dictionary<DataID, VisualizationData>();
 
-        public SimulatedAlienFXDevice(string model, string vendorId, string productId, DeviceType type, int firmware, string description, string log)
+        public SimulatedAlienFXDevice(string model, string vendorId, string productId, DeviceType type, int firmware, string description, bool readsColors, string log)
         {
             Model = model;
             VendorId = vendorId;
@@ -46,6 +50,7 @@ namespace GarriVel.AlienFX.Communication.Core
             DeviceType = type;
             Description = description;
             this.firmware = firmware;
+            this.readsColors = readsColors;
             this.log = log;
             IsPresent = true;
             IsInstalled = true;
@@ -61,18 +66,11 @@ namespace GarriVel.AlienFX.Communication.Core
         public bool IsInstalled { get; set; }
         public string FirmwareFilesPath { get; set; }
 
-        /// <summary>Everything the device was sent, one line a command.</summary>
-        public List<string> Received { get; } = new List<string>();
-
-        /// <summary>The visualizations kept in the device's memory, by slot.</summary>
-        public Dictionary<DataID, VisualizationData> Stored { get; } = new Dictionary<DataID, VisualizationData>();
-
         public string StoredModel { get; private set; }
 
         internal void Record(string line)
         {
             line = string.Format("{0} {1}", Model, line);
-            Received.Add(line);
             lock (typeof(SimulatedAlienFXDevice))
                 File.AppendAllText(log, line + Environment.NewLine);
         }
@@ -97,7 +95,7 @@ namespace GarriVel.AlienFX.Communication.Core
         {
             if (!IsPresent)
                 return false;
-            Stored[id] = data;
+            stored[id] = data;
             Record("WriteVisualization " + id + " " + Describe(data));
             return true;
         }
@@ -106,7 +104,7 @@ namespace GarriVel.AlienFX.Communication.Core
         {
             if (!IsPresent)
                 return false;
-            Stored.Remove(id);
+            stored.Remove(id);
             Record("ClearVisualization " + id);
             return true;
         }
@@ -140,15 +138,27 @@ namespace GarriVel.AlienFX.Communication.Core
             return IsPresent;
         }
 
-        /// <summary>This device cannot read its colours back.</summary>
         public bool CanReadLigthsColors()
         {
-            return false;
+            return readsColors;
         }
 
+        /// <summary>
+        /// The data holds pairs, a LED's id then its colour (0xAARRGGBB, four bits a channel); each LED's colour is
+        /// colour 1 of the first report of the stored Default visualization that lights it.
+        /// </summary>
         public bool DefaultLigthsAreEqualTo(List<uint> data)
         {
-            return false;
+            VisualizationData lights;
+            if (!IsPresent || !stored.TryGetValue(DataID.Default, out lights))
+                return false;
+            for (int index = 0; index + 1 < data.Count; index += 2)
+            {
+                byte[] report = lights.Commands.FirstOrDefault(command => ((command[3] << 16 | command[4] << 8 | command[5]) & 1 << (int)data[index]) != 0);
+                if (report == null || (data[index + 1] & 0xF0F0F0) != (uint)((report[6] & 0xF0) << 16 | (report[7] & 0xF0) << 8 | report[8] & 0xF0))
+                    return false;
+            }
+            return true;
         }
 
         public bool WriteFirmware(bool verify)

@@ -51,7 +51,7 @@ namespace System.Management {
     public class ManagementObject {
         readonly string className;
 
-        public ManagementObject(XElement instance) {
+        internal ManagementObject(XElement instance) {
             className = instance.Name.LocalName;
             Properties = new PropertyDataCollection(instance.Elements().ToDictionary(p => p.Name.LocalName, Parse, StringComparer.OrdinalIgnoreCase));
         }
@@ -117,33 +117,23 @@ namespace System.Management {
 
     public class ManagementScope {
         public ManagementScope(string path) {
-            Path = path;
         }
-
-        public string Path { get; }
 
         public ConnectionOptions Options { get; } = new ConnectionOptions();
     }
 
     public class WqlEventQuery {
         public WqlEventQuery(string queryOrEventClassName) {
-            QueryString = queryOrEventClassName;
         }
 
-        public string QueryString { get; set; }
         public string EventClassName { get; set; }
         public TimeSpan WithinInterval { get; set; }
         public string Condition { get; set; }
     }
 
-    /// <summary>Holds its scope and query; this machine sends it no events.</summary>
+    /// <summary>This machine sends it no events.</summary>
     public class ManagementEventWatcher {
         public ManagementEventWatcher(ManagementScope scope, WqlEventQuery query) {
-            Scope = scope;
-            Query = query;
         }
-
-        public ManagementScope Scope { get; }
-        public WqlEventQuery Query { get; }
     }
 }

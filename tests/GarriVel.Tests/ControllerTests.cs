@@ -16,22 +16,25 @@ using Xunit;
 /// <summary>The controller as the program starts it: one form over the stand-in chassis, with an active theme.</summary>
 public class ControllerFixture : IDisposable {
     public readonly ControllerMainForm Form;
-    public readonly string DeviceLog;
+    public readonly string DeviceLog, Devices;
+
+    /// <summary>The stand-in discovery's devices file gets these devices.</summary>
+    public void WriteDevices(string devices) =>
+        File.WriteAllText(Devices, "<devices log=\"devices.log\">" + devices + "</devices>");
 
     public ControllerFixture() {
         string folder = Parts.NewFolder("controller");
         DeviceLog = Path.Combine(folder, "devices.log");
-        File.WriteAllText(Path.Combine(folder, "devices.xml"), "<devices log=\"devices.log\">" + DevicesTests.Chassis + "</devices>");
-        Environment.SetEnvironmentVariable("DEVICES_DATA", Path.Combine(folder, "devices.xml"));
+        Devices = Path.Combine(folder, "devices.xml");
+        WriteDevices(Chassis);
+        Environment.SetEnvironmentVariable("DEVICES_DATA", Devices);
 
-        // The M17x's own lights, and a green keyboard while game.exe has the focus.
+        // The M17x's own lights, with the blue keyboard as the default values that the chassis holds, and a green
+        // keyboard while game.exe has the focus.
         var theme = new ThemeDataset();
         theme.ReadXml(ModelDataReader.Instance.ReadSystemLedsContent("M17x"), XmlReadMode.ReadSchema);
-        ThemeDataset.VisualizationsRow game = theme.Visualizations.AddVisualizationsRow(3, "Game", theme.VisualizationTypes.FindByVisualizationTypeID(4),
-            theme.Theme[0], "game.exe", theme.Devices[0]);
-        ThemeDataset.ZonesRow keyboard = theme.Zones.AddZonesRow(game, "Keyboard", false, "007F", false, 0, "0000");
-        theme.ZonesGroups.AddZonesGroupsRow(keyboard, theme.Groups.FindByID(1));
-        theme.Actions.AddActionsRow(keyboard, theme.ActionTypes.FindByActionTypeID(3), "#FF00FF00", "#FF000000", 0);
+        AddKeyboard(theme, theme.VisualizationTypes.AddVisualizationTypesRow(10, "Default values", 0, true), "", "#FF0000FF");
+        AddKeyboard(theme, theme.VisualizationTypes.FindByVisualizationTypeID(4), "game.exe", "#FF00FF00");
         string themeFile = Path.Combine(folder, "M17x.ath");
         theme.WriteXml(themeFile, XmlWriteMode.WriteSchema);
 
@@ -44,6 +47,17 @@ public class ControllerFixture : IDisposable {
 
         Form = new ControllerMainForm();
         Form.Show();
+    }
+
+    /// <summary>The chassis, which reads its colours back.</summary>
+    public const string Chassis = "<device model=\"M17x\" vid=\"187C\" pid=\"0511\" type=\"Chassis\" readsColors=\"true\" />";
+
+    static void AddKeyboard(ThemeDataset theme, ThemeDataset.VisualizationTypesRow type, string application, string color) {
+        ThemeDataset.VisualizationsRow visualization = theme.Visualizations.AddVisualizationsRow(theme.Visualizations.Count + 1, type.Name, type,
+            theme.Theme[0], application, theme.Devices[0]);
+        ThemeDataset.ZonesRow keyboard = theme.Zones.AddZonesRow(visualization, "Keyboard", false, "007F", false, 0, "0000");
+        theme.ZonesGroups.AddZonesGroupsRow(keyboard, theme.Groups.FindByID(1));
+        theme.Actions.AddActionsRow(keyboard, theme.ActionTypes.FindByActionTypeID(3), color, "#FF000000", 0);
     }
 
     public void Dispose() {
@@ -104,10 +118,12 @@ public class ControllerTests : IClassFixture<ControllerFixture> {
         Assert.Equal(1, settings.GetValue("Disabled"));
         Assert.Contains(log, line => line.StartsWith("M17x SetVisualization ResetState"));
 
+        // Enabled again, the chassis already holds the default lights: its stored Default is left alone.
         log = LogAfter(() => Click("trayIcon_EnableGalraLixItem"));
         Assert.True(Monitoring);
         Assert.Equal(0, settings.GetValue("Disabled"));
         Assert.Contains(log, line => line.EndsWith(StartCommands));
+        Assert.DoesNotContain(log, line => line.Contains("WriteVisualization"));
     }
 
     [Fact]
@@ -167,10 +183,9 @@ public class ControllerTests : IClassFixture<ControllerFixture> {
         Assert.Equal("NONECHECKED", settings.GetValue("DimLigths"));
     }
 
-    [Fact]
-    public void TheFocusedApplicationGetsItsOwnLights() {
-        EnsureEnabled();
-        byte[] name = Encoding.ASCII.GetBytes(@"C:\Games\game.exe");
+    /// <summary>The focus hook tells the form that the program got the focus; the lights follow.</summary>
+    string FocusOn(string program) {
+        byte[] name = Encoding.ASCII.GetBytes(program);
         IntPtr text = Marshal.AllocHGlobal(name.Length);
         IntPtr data = Marshal.AllocHGlobal(IntPtr.Size * 3);
         try {
@@ -186,8 +201,15 @@ public class ControllerTests : IClassFixture<ControllerFixture> {
             Marshal.FreeHGlobal(text);
             Marshal.FreeHGlobal(data);
         }
-        // The keyboard's LEDs 0 and 1 turn green over the default lights.
-        Assert.Contains("00030000000300FF00000000", File.ReadAllLines(controller.DeviceLog).Last());
+        return File.ReadAllLines(controller.DeviceLog).Last();
+    }
+
+    [Fact]
+    public void TheFocusedApplicationGetsItsOwnLights() {
+        EnsureEnabled();
+        // The keyboard's LEDs 0 and 1 turn green over the default lights, and back when another program has the focus.
+        Assert.Contains("00030000000300FF00000000", FocusOn(@"C:\Games\game.exe"));
+        Assert.EndsWith(StartCommands, FocusOn(@"C:\Windows\explorer.exe"));
     }
 
     [Fact]
@@ -203,17 +225,24 @@ public class ControllerTests : IClassFixture<ControllerFixture> {
     }
 
     [Fact]
-    public void APluggedDeviceHasTheThemeSentAgain() {
+    public void AChassisThatTheDevicesFileGainsWhileRunningGetsTheTheme() {
         EnsureEnabled();
-        var discovery = GarriVel.AlienFX.Tools.Classes.ObjectFactory.DiscoveryService;
-        var device = new GarriVel.AlienFX.Communication.Core.SimulatedAlienFXDevice("Area51", "187C", "0512", GarriVel.MasterIOBoard.Communication.DeviceType.Ambient, 0, "", controller.DeviceLog);
-        string[] log = LogAfter(() => discovery.Plug(device, true));
-        discovery.Plug(device, false);
+        var lights = (GarriVel.AlienFX.Controller.LightsZoneController)Field("lightZoneController");
+        controller.WriteDevices("");
+        for (int i = 0; i < 50 && lights.IsChassisPresent; i++)
+            Thread.Sleep(100);
+        Assert.False(lights.IsChassisPresent);
+        string[] log = LogAfter(() => {
+            controller.WriteDevices(ControllerFixture.Chassis);
+            for (int i = 0; i < 50 && !lights.IsChassisPresent; i++)
+                Thread.Sleep(100);
+            Thread.Sleep(500);
+        });
         Assert.Contains(log, line => line.StartsWith("M17x SetVisualization") && line.EndsWith(StartCommands));
     }
 
     [Fact]
-    public void TheControllerSignalsOfOtherProgramsAreFollowed() {
+    public void AnotherProgramsDisableHoldsThroughAWatchdogRoundUntilItsEnable() {
         EnsureEnabled();
         new GarriVel.Tools.NamedEvent("DISABLE_CONTROLLER", true, false).Set();
         for (int i = 0; i < 50 && Monitoring; i++)
@@ -221,9 +250,13 @@ public class ControllerTests : IClassFixture<ControllerFixture> {
         Assert.False(Monitoring);
         Assert.Equal(1, settings.GetValue("Disabled"));
 
-        // The watchdog enables the controller again, since nobody asked for it to stay off.
+        // The watchdog, which looks every 15 s, leaves the controller off though the user did not disable it.
         ControllerMainForm.DisabledByUser = false;
-        for (int i = 0; i < 200 && !Monitoring; i++)
+        Thread.Sleep(16000);
+        Assert.False(Monitoring);
+
+        new GarriVel.Tools.NamedEvent("ENABLE_CONTROLLER", true, false).Set();
+        for (int i = 0; i < 50 && !Monitoring; i++)
             Thread.Sleep(100);
         Assert.True(Monitoring);
     }

@@ -24,8 +24,6 @@ public class DevicesTests {
         }
     }
 
-    internal const string Chassis = "<device model=\"M17x\" vid=\"187C\" pid=\"0511\" type=\"Chassis\" firmware=\"10203\" />";
-
     [Fact]
     public void WithNoDeviceTheChassisIsMissingAndNothingIsSent() {
         CommunicationServiceClass service = ServiceFor("", out string log);

@@ -13,12 +13,12 @@ namespace GarriVel.AlienFX.Tools.Classes
     {
         public static string GetModel(GarriVel.AlienFX.Communication.AlienFXCapableDevice device)
         {
-            // A null device reports the MISSING model rather than throwing.
+            // A null device reports the Unsupported model rather than throwing.
             if (device == null) return DeviceModels.Unsupported.ToString(); 
             var genericDevice = device as GarriVel.AlienFX.Communication.GenericDevice;
             if (genericDevice != null) 
             {
-                // A generic device whose resource DLL is not on disk reports GENERIC instead of
+                // A generic device whose resource DLL is not on disk reports Generic instead of
                 // its own model.
                 var file_not_present = !File.Exists(genericDevice.ResourceDLL);
                 if (file_not_present) return DeviceModels.Generic.ToString();

@@ -609,6 +609,8 @@ namespace GarriVel.GalraLix.Controller
       // back on.
       if (ApplicationSettings.GoDarkModeActive) return;
 
+      // Another program's disable keeps the watchdog idle until its enable.
+      DisabledByEvent = !enabled;
       if (!enabled)
         disableGalraLixEvents(false, false, true);
       else
