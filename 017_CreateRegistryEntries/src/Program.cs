@@ -30,7 +30,7 @@ namespace CreateRegistryEntries
                     extraPath = strs[2];
                 }
                 // Entries are only written on 64 bit versions
-                if (!Environment.Is64BitProcess)
+                if (!Environment.Is64BitOperatingSystem)
                     return;
 
                 // Add key known as the ATK interface for Power Manager on 64 bit versions
@@ -93,12 +93,15 @@ namespace CreateRegistryEntries
 
             try
             {
-                parent.CreateSubKey(subKey);
-                parent.Close();
+                parent.CreateSubKey(subKey).Close();
             }
             catch
             {
                 return false;
+            }
+            finally
+            {
+                parent.Close();
             }
             return true;
         }

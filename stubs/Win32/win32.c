@@ -97,7 +97,7 @@ void *RegisterServiceCtrlHandlerEx(const char *name, void *handler, void *contex
     return (void *)(intptr_t)++registrations;
 }
 
-int SetServiceStatus(int handle, void *status)
+int SetServiceStatus(void *handle, void *status)
 {
     return 1;
 }

@@ -30,7 +30,15 @@ public class LightFXConfiguratorTests {
         Assert.Equal(LFX_Result.LFX_Success, configurator.LFX_CONFIGURATOR_GetUserConfigurationFilePath(app, out userFile, 1024));
         Assert.True(File.Exists(userFile.ToString()));
 
-        Assert.Equal(LFX_Result.LFX_Success, configurator.LFX_CONFIGURATOR_GetConfigurationEvent(app, 10, out uint[] colors, out uint count));
+        // The user's copy is what is read; a read of the original does not stay in its place.
+        File.WriteAllText(userFile.ToString(), Config.Replace("<Value>65280</Value>", "<Value>42</Value>"));
+        var reader = new AppFXConfigurationReader();
+        Assert.Equal(LFX_Result.LFX_Success, reader.GetConfigurationEvent(app, 11, out uint[] colors, out uint count, true));
+        Assert.Equal(65280u, colors[0]);
+        Assert.Equal(LFX_Result.LFX_Success, reader.GetConfigurationEvent(app, 11, out colors, out count));
+        Assert.Equal(42u, colors[0]);
+
+        Assert.Equal(LFX_Result.LFX_Success, configurator.LFX_CONFIGURATOR_GetConfigurationEvent(app, 10, out colors, out count));
         Assert.Equal(new uint[] { 0xFFFF0000, 0xFF }, colors);
         Assert.Equal(2u, count);
 
@@ -38,6 +46,8 @@ public class LightFXConfiguratorTests {
         Assert.Equal((10, "Shield low"), (id, name.ToString()));
         Assert.Equal(LFX_Result.LFX_Error_BuffSize, configurator.LFX_CONFIGURATOR_GetConfigurationEventAt(app, LFX_EventPosition.LFX_EventPosition_Next, out id, out name, 2, out colors, out count));
         Assert.Equal(11, id);
+        Assert.Equal(LFX_Result.LFX_Success, configurator.LFX_CONFIGURATOR_GetConfigurationEventAt(app, LFX_EventPosition.LFX_EventPosition_Next, out id, out name, 64, out colors, out count));
+        Assert.Equal((11, "Boost"), (id, name.ToString()));
         Assert.Equal(LFX_Result.LFX_Failure, configurator.LFX_CONFIGURATOR_GetConfigurationEventAt(app, LFX_EventPosition.LFX_EventPosition_Next, out id, out name, 64, out colors, out count));
 
         Assert.Equal(LFX_Result.LFX_Success, configurator.LFX_CONFIGURATOR_UnregisterConfigurationFile(app));
@@ -58,6 +68,14 @@ public class LightFXConfiguratorTests {
         configurator.LFX_CONFIGURATOR_RegisterConfigurationFile(app, NewConfigFile(), LFX_ApplicationType.LFX_ApplicationType_App);
         Assert.Equal(LFX_Result.LFX_Failure, configurator.LFX_CONFIGURATOR_GetConfigurationEvent(app, 99, out uint[] colors, out uint count));
         Assert.Equal(LFX_Result.LFX_Failure, configurator.LFX_CONFIGURATOR_RegisterConfigurationFile(@"..\..\outside", NewConfigFile(), LFX_ApplicationType.LFX_ApplicationType_App));
+
+        // A list that cannot be read fails a registration and is left as it is, with the others' entries.
+        string list = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Cyberel", "CommandCenter", "AlienFX", "AppFX", "RegisteredApps.xml");
+        string registered = File.ReadAllText(list);
+        File.WriteAllText(list, registered.Substring(0, registered.Length / 2));
+        Assert.Equal(LFX_Result.LFX_Failure, configurator.LFX_CONFIGURATOR_RegisterConfigurationFile("Other" + app, NewConfigFile(), LFX_ApplicationType.LFX_ApplicationType_App));
+        Assert.Equal(registered.Substring(0, registered.Length / 2), File.ReadAllText(list));
+        File.WriteAllText(list, registered);
         configurator.LFX_CONFIGURATOR_UnregisterConfigurationFile(app);
     }
 

@@ -89,6 +89,26 @@ public class PowerSettingsTests {
     }
 
     [Fact]
+    public void ADiscreteSettingAfterOneThatEndsOnARepeatedNameKeepsItsValues() {
+        string store = Path.Combine(Parts.NewFolder("power"), "powerprof.xml");
+        File.WriteAllText(store, "<powerprof active=\"11111111-1111-1111-1111-111111111111\" hibernate=\"true\">"
+            + "<scheme id=\"11111111-1111-1111-1111-111111111111\" name=\"Plan\" description=\"\" />"
+            + "<subgroup id=\"22222222-2222-2222-2222-222222222222\" name=\"Lid\" description=\"\">"
+            + "<setting id=\"33333333-3333-3333-3333-333333333333\" name=\"Lamp\" description=\"\"><possible>Off</possible><possible>On</possible><possible>On</possible></setting>"
+            + "<setting id=\"44444444-4444-4444-4444-444444444444\" name=\"Fan\" description=\"\"><possible>On</possible><possible>Off</possible></setting>"
+            + "</subgroup></powerprof>");
+        string shared = Environment.GetEnvironmentVariable("POWERPROF_DATA");
+        Environment.SetEnvironmentVariable("POWERPROF_DATA", store);
+        try {
+            ISubGroup lid = ClassFactory.newSettingsReader().readSubGroups().Single(subGroup => subGroup.Name == "Lid");
+            Assert.Equal(new[] { "Off", "On" }, lid.Settings[0].asDiscrete.PossibleValues.Select(value => value.Name));
+            Assert.Equal(new[] { "On", "Off" }, lid.Settings[1].asDiscrete.PossibleValues.Select(value => value.Name));
+        } finally {
+            Environment.SetEnvironmentVariable("POWERPROF_DATA", shared);
+        }
+    }
+
+    [Fact]
     public void AnActivePlanThatIsMissingIsAnError() {
         var activator = new PowerPlanActivator { API = ClassFactory.newPowerProf() };
         Assert.Throws<Exception>(() => activator.selectActiveFrom(new System.Collections.Generic.List<IPowerPlan>()));

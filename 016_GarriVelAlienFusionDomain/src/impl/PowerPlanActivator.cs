@@ -58,14 +58,14 @@ namespace GarriVel.AlienFusion.Domain.impl
 		static readonly object activation = new Object();
 		void switchFor(IPowerPlan newPlan)
 		{
-			// This is a reference comparison, so selecting the same instance again changes
-			// nothing.
-			if(plan==newPlan)
-			{
-				return;
-			}
 			lock (activation)
 			{
+				// This is a reference comparison, so selecting the same instance again changes
+				// nothing.
+				if(plan==newPlan)
+				{
+					return;
+				}
 				// The new plan is flagged before the old one is cleared, so there is no moment
 				// inside the lock when no plan is marked active.
 				newPlan.Active = true;

@@ -16,21 +16,25 @@ namespace GarriVel.AlienFusion.Domain.impl
 		public Dictionary<Guid, Guid> getAll()
 		{
 			var result = new Dictionary<Guid, Guid>();
-			var key = Registry.LocalMachine.OpenSubKey(root);
-			foreach (Guid personality in Personality.Personalities.Values)
+			using (var key = Registry.LocalMachine.OpenSubKey(root))
 			{
-				// Every personality needs a value holding Guid text. A missing key or value makes
-				// this throw.
-				result.Add(personality, new Guid(key.GetValue(personality.ToString()).ToString()));
+				foreach (Guid personality in Personality.Personalities.Values)
+				{
+					// Every personality needs a value holding Guid text. A missing key or value makes
+					// this throw.
+					result.Add(personality, new Guid(key.GetValue(personality.ToString()).ToString()));
+				}
 			}
 			return result;
 		}
 
 		public void update(Guid personality, Guid preferredPlan)
 		{
-			var key = Registry.LocalMachine.OpenSubKey(root, true);
-			// Opens a LocalMachine key for writing. The plan Guid text is stored as ExpandString.
-			key.SetValue(personality.ToString(), preferredPlan.ToString(), RegistryValueKind.ExpandString);
+			using (var key = Registry.LocalMachine.OpenSubKey(root, true))
+			{
+				// Opens a LocalMachine key for writing. The plan Guid text is stored as ExpandString.
+				key.SetValue(personality.ToString(), preferredPlan.ToString(), RegistryValueKind.ExpandString);
+			}
 		}
 	}
 }

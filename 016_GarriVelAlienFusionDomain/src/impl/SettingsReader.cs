@@ -194,9 +194,9 @@ namespace GarriVel.AlienFusion.Domain.impl
                 };
                 readSettingFields(setting);
                 this.valueIndex = 0;
-                // Starts from the last value name seen by any earlier setting. If the first name
-                // read matches it, the loop stops with no values.
-                string previousPossibleValue = this.possibleValue;
+                // Starts with no name seen, so a first name equal to the last one of an earlier
+                // setting is still read.
+                string previousPossibleValue = null;
                 while (hasMorePossibleValues )
                 {
                     // Stops when the same name comes back twice in a row, as well as at the empty

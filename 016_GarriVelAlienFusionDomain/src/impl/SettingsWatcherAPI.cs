@@ -57,9 +57,8 @@ namespace GarriVel.AlienFusion.Domain.impl
 
         private bool couldSetServiceStatus(IntPtr eventHandler, SettingsWatcherAPIMap.SERVICE_STATUS status)
         {
-            // The handle is narrowed with ToInt32, so it has to fit in 32 bits. A nonzero result
-            // counts as success.
-            return SettingsWatcherAPIMap.SetServiceStatus(eventHandler.ToInt32(), ref status) != 0;
+            // A nonzero result counts as success.
+            return SettingsWatcherAPIMap.SetServiceStatus(eventHandler, ref status) != 0;
         }
 
         public IPowerBroadcastSetting getPowerBroadcastSetting(IntPtr eventData)

@@ -55,7 +55,7 @@ namespace GarriVel.AlienFusion.Domain.impl
 		public static extern IntPtr RegisterServiceCtrlHandlerEx(string lpServiceName, ServiceEventHandler cbex, IntPtr context);
 
 		[DllImport("advapi32.dll", CallingConvention = CallingConvention.StdCall)]
-		public static extern int SetServiceStatus(int hServiceStatus, ref SERVICE_STATUS lpServiceStatus);
+		public static extern int SetServiceStatus(IntPtr hServiceStatus, ref SERVICE_STATUS lpServiceStatus);
 
 		/// <summary>
 		/// Only the header is declared. In the native structure, DataLength bytes of setting data

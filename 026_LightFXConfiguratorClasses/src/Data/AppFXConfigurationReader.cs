@@ -126,11 +126,13 @@ namespace LightFXConfigurator.Classes.Data
 
                 var evt = appFXConfig.Events[lastEventIndex];
                 eventID = evt.ID;
-                // The cursor has already advanced and eventID is already set when the name does
-                // not fit, so a retry with a larger buffer and a non-First position returns the
-                // next event instead.
+                // eventID is already set when the name does not fit, and the cursor steps back, so
+                // a retry with a larger buffer and a non-First position returns the same event.
                 if (evt.EventName.Length > eventNameSize)
+                {
+                    lastEventIndex--;
                     return LFX_Result.LFX_Error_BuffSize;
+                }
 
                 eventName = new System.Text.StringBuilder(evt.EventName);
                 colors = evt.Colors.Select(x => x.Value).ToArray<uint>();
@@ -160,10 +162,13 @@ namespace LightFXConfigurator.Classes.Data
             return "";
         }
 
+        /// <summary>
+        /// An existing user copy is kept, so the user's changes are what is read.
+        /// </summary>
         private bool createAConfigFileCopy(string appName, string originalFileName)
         {
             ConfigFileCopier cfc = new ConfigFileCopier();
-            return cfc.CopyToUserFolder(appName, originalFileName, true);
+            return cfc.CopyToUserFolder(appName, originalFileName, false);
         }
 
         /// <summary>
@@ -190,10 +195,11 @@ namespace LightFXConfigurator.Classes.Data
             //try to read configuration from file
             appFXConfig = new ConfigFileDeserializer().Deserialize(fileName);
             // A successful parse resets the event cursor. A failed parse leaves appFXConfig null,
-            // so the next call cannot use the cache.
+            // so the next call cannot use the cache, and neither can one after a read of the
+            // original.
             if (appFXConfig != null)
             {
-                lastApp = appName;
+                lastApp = loadFromOriginal ? null : appName;
                 lastEventIndex = -1;
             }
 

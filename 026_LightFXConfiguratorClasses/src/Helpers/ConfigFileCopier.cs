@@ -15,14 +15,14 @@ namespace LightFXConfigurator.Classes.Helpers
             if (!File.Exists(originalFileName))
                 return false;
 
-            string userFileName = ConfigFileLocationSolver.GetUserFileName(appName, originalFileName);
-
-            if (!force)
-                if (File.Exists(userFileName))
-                    return true;
-            
             try
             {
+                string userFileName = ConfigFileLocationSolver.GetUserFileName(appName, originalFileName);
+
+                if (!force)
+                    if (File.Exists(userFileName))
+                        return true;
+
                 // The per-application folder may not exist yet, so it is created before copying
                 // into it.
                 Directory.CreateDirectory(Path.GetDirectoryName(userFileName));

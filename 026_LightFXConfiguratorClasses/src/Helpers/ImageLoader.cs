@@ -24,10 +24,15 @@ namespace LightFXConfigurator.Classes.Helpers
                 BitmapImage bitmap = new BitmapImage();
 
                 bitmap.BeginInit();
-                bitmap.UriSource = new Uri(fileName, UriKind.Relative);
-                bitmap.StreamSource = new FileStream(fileName, FileMode.Open);
+                bitmap.UriSource = new Uri(fileName, UriKind.RelativeOrAbsolute);
+                using (FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
+                {
+                    bitmap.StreamSource = stream;
+                    // OnLoad decodes the image during EndInit, so the stream can be closed after it.
+                    bitmap.CacheOption = BitmapCacheOption.OnLoad;
 
-                bitmap.EndInit();
+                    bitmap.EndInit();
+                }
 
                 return bitmap;
             }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using LightFXConfigurator.Classes.Serialization;
 using LightFXConfigurator.Classes.Helpers;
 
@@ -31,10 +32,14 @@ namespace LightFXConfigurator.Classes.Registration
             {
                 //check for null list
                 List<AppFXData> appFXListFile = new ConfigFileListDeserializer().Deserialize(AppFXListFile);
-                // A missing or unreadable list is treated as empty, so a corrupt list file is
-                // replaced by a new one with only this entry.
+                // A missing list is treated as empty. One that is there but cannot be read fails
+                // the registration, so the other applications' entries are not overwritten.
                 if (null == appFXListFile)
+                {
+                    if (File.Exists(AppFXListFile))
+                        return false;
                     appFXListFile = new List<AppFXData>();
+                }
 
                 //first check: look for the appName in ListFile
                 if (appFXListFile.Find(x => x.Name == appName) != null)

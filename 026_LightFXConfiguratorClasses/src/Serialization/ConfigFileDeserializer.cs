@@ -18,18 +18,19 @@ namespace LightFXConfigurator.Classes.Serialization
             {
                 try
                 {
-                    FileStream file = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read);
-                    // The extra types are listed for the serializer together with the root type.
-                    XmlSerializer serializer = new XmlSerializer(typeof(AppFXConfiguration), new Type[] { typeof(Category), typeof(Event), typeof(Color) });
-                    XmlTextReader reader = new XmlTextReader(file);
-                    // With the resolver set to null, external DTDs and entities are not fetched
-                    // while parsing.
-                    reader.XmlResolver = null;
+                    using (FileStream file = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
+                    {
+                        // The extra types are listed for the serializer together with the root type.
+                        XmlSerializer serializer = new XmlSerializer(typeof(AppFXConfiguration), new Type[] { typeof(Category), typeof(Event), typeof(Color) });
+                        XmlTextReader reader = new XmlTextReader(file);
+                        // With the resolver set to null, external DTDs and entities are not fetched
+                        // while parsing.
+                        reader.XmlResolver = null;
 
-                    AppFXConfiguration result = (AppFXConfiguration)serializer.Deserialize(reader);
-                    file.Close();
+                        AppFXConfiguration result = (AppFXConfiguration)serializer.Deserialize(reader);
 
-                    return result;
+                        return result;
+                    }
 
                 }
                 catch

@@ -20,18 +20,18 @@ namespace LightFXConfigurator.Classes.Serialization
             {
                 try
                 {
-                    FileStream file = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read);
+                    using (FileStream file = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
+                    {
+                        XmlSerializer serializer = new XmlSerializer(typeof(List<AppFXData>));
+                        XmlTextReader reader = new XmlTextReader(file);
+                        // With the resolver set to null, external DTDs and entities are not fetched
+                        // while reading the shared list.
+                        reader.XmlResolver = null;
 
-                    XmlSerializer serializer = new XmlSerializer(typeof(List<AppFXData>));
-                    XmlTextReader reader = new XmlTextReader(file);
-                    // With the resolver set to null, external DTDs and entities are not fetched
-                    // while reading the shared list.
-                    reader.XmlResolver = null;
+                        List<AppFXData> f = (List<AppFXData>)serializer.Deserialize(reader);
 
-                    List<AppFXData> f = (List<AppFXData>)serializer.Deserialize(reader);
-                    file.Close();
-
-                    return f;
+                        return f;
+                    }
 
                 }
                 catch

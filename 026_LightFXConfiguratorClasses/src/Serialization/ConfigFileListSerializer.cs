@@ -24,10 +24,8 @@ namespace LightFXConfigurator.Classes.Serialization
                     Directory.CreateDirectory(Path.GetDirectoryName(fileName));
 
                     XmlSerializer serializer = new XmlSerializer(typeof(List<AppFXData>));
-                    StreamWriter writer = new StreamWriter(fileName);
-                    serializer.Serialize(writer, list);
-
-                    writer.Close();
+                    using (StreamWriter writer = new StreamWriter(fileName))
+                        serializer.Serialize(writer, list);
 
                     return true;
                 }

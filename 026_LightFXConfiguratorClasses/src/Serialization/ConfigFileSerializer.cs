@@ -10,8 +10,7 @@ namespace LightFXConfigurator.Classes.Serialization
         #region IConfigFileSerializer Members
 
         /// <summary>
-        /// This overwrites the file and returns false on any error. The writer is closed only on
-        /// the success path.
+        /// This overwrites the file and returns false on any error. The writer is closed either way.
         /// </summary>
         public bool Serialize(AppFXConfiguration config, string fileName)
         {
@@ -22,10 +21,8 @@ namespace LightFXConfigurator.Classes.Serialization
                     // byte[] is listed for the Image property in addition to the types the
                     // deserializer lists.
                     XmlSerializer serializer = new XmlSerializer(typeof(AppFXConfiguration), new Type[] { typeof(Category), typeof(Event), typeof(Color), typeof(byte[])});
-                    StreamWriter writer = new StreamWriter(fileName);
-                    serializer.Serialize(writer, config);
-
-                    writer.Close();
+                    using (StreamWriter writer = new StreamWriter(fileName))
+                        serializer.Serialize(writer, config);
 
                     return true;
                 }

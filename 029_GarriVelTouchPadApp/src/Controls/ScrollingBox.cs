@@ -134,8 +134,8 @@ namespace GarriVel.TouchPad.App.Controls
         #region Animations
         /// <summary>
         /// The flags make each storyboard start only when the state changes, not on every move. The
-        /// opposite storyboard is stopped first, and Compose lets opacity continue from its current
-        /// value.
+        /// opposite storyboard is stopped first, which needs each one begun as controllable, and
+        /// Compose lets opacity continue from its current value.
         /// </summary>
         private void startAnimations()
         {
@@ -148,7 +148,7 @@ namespace GarriVel.TouchPad.App.Controls
                 {
                     isHorizontalScrollON = true;
                     horizontalScrollOFFAnimation.Stop(this);
-                    horizontalScrollONAnimation.Begin(this, HandoffBehavior.Compose);
+                    horizontalScrollONAnimation.Begin(this, HandoffBehavior.Compose, true);
                 }
             }
             else
@@ -157,7 +157,7 @@ namespace GarriVel.TouchPad.App.Controls
                 {
                     isHorizontalScrollON = false;
                     horizontalScrollONAnimation.Stop(this);
-                    horizontalScrollOFFAnimation.Begin(this, HandoffBehavior.Compose);
+                    horizontalScrollOFFAnimation.Begin(this, HandoffBehavior.Compose, true);
                 }
             }
 
@@ -168,7 +168,7 @@ namespace GarriVel.TouchPad.App.Controls
                 {
                     isVerticalScrollON = true;
                     verticalScrollOFFAnimation.Stop(this);
-                    verticalScrollONAnimation.Begin(this, HandoffBehavior.Compose);
+                    verticalScrollONAnimation.Begin(this, HandoffBehavior.Compose, true);
                 }
             }
             else
@@ -177,7 +177,7 @@ namespace GarriVel.TouchPad.App.Controls
                 {
                     isVerticalScrollON = false;
                     verticalScrollONAnimation.Stop(this);
-                    verticalScrollOFFAnimation.Begin(this, HandoffBehavior.Compose);
+                    verticalScrollOFFAnimation.Begin(this, HandoffBehavior.Compose, true);
                 }
             }
 

@@ -117,7 +117,7 @@ namespace GarriVel.TouchPad.App.Views
 
         public ViewType Type
         {
-            get { return ViewType.Tapping; }
+            get { return ViewType.Virtual_Scrolling; }
         }
 
         public VirtualScrollingPresenter Presenter { set; get; }
@@ -256,7 +256,7 @@ namespace GarriVel.TouchPad.App.Views
             scrollingRegionTitleLBL.Content = Properties.Resources.ScrollingRegionTitleText.ToUpper();
             scrollingRegionTitleHLP.Text = Properties.Resources.ScrollingRegionTitleHelp;
 
-            scrollingSelectionTitleLBL.Content = Properties.Resources.ScrollingRegionTitleText.ToUpper();
+            scrollingSelectionTitleLBL.Content = Properties.Resources.ScrollingSelectionTitleText.ToUpper();
             scrollingSelectionTitleHLP.Text = Properties.Resources.ScrollingSelectionTitleHelp;
             scrollItemUnderPointerRBT.Content = Properties.Resources.ScrollItemUnderPointerText;
             scrollSelectedItemRBT.Content = Properties.Resources.ScrollSelectedItemText;

@@ -461,16 +461,21 @@ public class LightsZoneController : IDisposable {
     }
 
     public void SetDefaultVizualization() {
-        createAndSetVisualization(ResetModifiers.ResetState, false, getDefaultZonesList(false));
+        // The packets are rebuilt under the same lock as the focus worker's updates.
+        lock (_syncObject) {
+            createAndSetVisualization(ResetModifiers.ResetState, false, getDefaultZonesList(false));
+        }
     }
 
     public bool SetBlackVisualization() {
         // When fixed zones are included in go-dark, every device gets empty packets with unused
         // LEDs turned off and its LED state reset. Otherwise only non-fixed zones are painted
         // black and the fixed zones stay lit.
-        var blackZonesList = ApplicationSettings.IncludeFixedZonesInGoDark ? getAllEmptyCommandsFromPackets(true) : getCommandsInBlackButFixedZones();
-        var resetmodifier = ApplicationSettings.IncludeFixedZonesInGoDark ? ResetModifiers.ResetLedState : ResetModifiers.ResetState;
-        return createAndSetVisualization(resetmodifier, ApplicationSettings.IncludeFixedZonesInGoDark, blackZonesList);
+        lock (_syncObject) {
+            var blackZonesList = ApplicationSettings.IncludeFixedZonesInGoDark ? getAllEmptyCommandsFromPackets(true) : getCommandsInBlackButFixedZones();
+            var resetmodifier = ApplicationSettings.IncludeFixedZonesInGoDark ? ResetModifiers.ResetLedState : ResetModifiers.ResetState;
+            return createAndSetVisualization(resetmodifier, ApplicationSettings.IncludeFixedZonesInGoDark, blackZonesList);
+        }
     }
 
     private bool sendVisualizationToEEprom(string productID, VisualizationItem visualization) {
@@ -608,7 +613,9 @@ public class LightsZoneController : IDisposable {
 
     private void setDisableStatus() {
         try {
-            _appQueue.Clear();
+            lock (_appQueue) {
+                _appQueue.Clear();
+            }
             LogManager.Log(LogLevel.warning, "setDisableStatus", "Aborting SettingLights thread, not detecting USB connection");
         } catch (Exception ex) {
             LogManager.Log(LogLevel.warning, "setDisableStatus", ex.Message);

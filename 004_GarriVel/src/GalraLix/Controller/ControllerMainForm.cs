@@ -37,7 +37,7 @@ namespace GarriVel.GalraLix.Controller
     private MenuItem dimLigthsOnBattery = null;
     private MenuItem keepDimLigthsAlways = null;
     private LightsZoneController lightZoneController = null;
-    private bool monitoringEnabled = false;
+    private volatile bool monitoringEnabled = false;
     /// <summary>
     /// Static and volatile because the watchdog thread reads these flags.
     /// </summary>
@@ -48,7 +48,12 @@ namespace GarriVel.GalraLix.Controller
     private volatile int attemptCount = 0;
     private HotKeysManager hotkeyManager = null;
     private bool processingHotKey;
-    private bool s3ModeInProgress = false;
+    private volatile bool s3ModeInProgress = false;
+    /// <summary>
+    /// Taken by the watchdog's retry pass and by every user, hotkey or signal step that enables,
+    /// disables or darkens the controller, so no two of them interleave.
+    /// </summary>
+    private readonly object stateLock = new object();
     private System.ComponentModel.IContainer components = null;
   
     public ControllerMainForm()
@@ -136,15 +141,18 @@ namespace GarriVel.GalraLix.Controller
 
     private void hotkeyDetected()
     {
-      if (monitoringEnabled)
-        goDarkClick();
-      else
-        enableMenuItemClick(true);
+      lock (stateLock)
+      {
+        if (monitoringEnabled)
+          goDarkClick();
+        else
+          enableMenuItemClick(true);
+      }
     }
 
     private void goDarkClick()
     {
-      goDark(true);
+      lock (stateLock) goDark(true);
     }
 
     private void goDark(bool showMsg)
@@ -200,19 +208,22 @@ namespace GarriVel.GalraLix.Controller
 
     private void toggleEnableStatusByUser()
     {
-      if (monitoringEnabled)
+      lock (stateLock)
       {
-        DisabledByUser = true;
-        
-        disableGalraLixEvents(false, UIModeServiceProvider.IsFullMode, true);
-      }
-      else
-      {
-        enableGalraLix();
-        // enableGalraLix clears the Disabled setting when it was set, so this normally leaves
-        // DisabledByUser false and lets the watchdog retry a failed enable.
-        DisabledByUser = ApplicationSettings.Disabled;
-        DisabledByEvent = false;
+        if (monitoringEnabled)
+        {
+          DisabledByUser = true;
+          
+          disableGalraLixEvents(false, UIModeServiceProvider.IsFullMode, true);
+        }
+        else
+        {
+          enableGalraLix();
+          // enableGalraLix clears the Disabled setting when it was set, so this normally leaves
+          // DisabledByUser false and lets the watchdog retry a failed enable.
+          DisabledByUser = ApplicationSettings.Disabled;
+          DisabledByEvent = false;
+        }
       }
     }
 
@@ -494,22 +505,25 @@ namespace GarriVel.GalraLix.Controller
       {
         // Retries only when nobody asked for the lights to be off and no sleep is in progress.
         // goDark and the user toggle set DisabledByUser to keep this loop idle.
-        if (!monitoringEnabled && !DisabledByUser && !DisabledByEvent && !s3ModeInProgress)
+        lock (stateLock)
         {
-          LogManager.Log(LogLevel.Trace, "WatchDogEnableControllerThread", "Trying to enable controller. " + DateTime.Now);
-          enableGalraLix();
-
-          if (!monitoringEnabled)
-            attemptCount++;
-          else
-            attemptCount = 0;
-          // attemptCount is compared with ==, so the error balloon shows only once per failure
-          // streak, after 12 failed tries. At 15 s per pass that is roughly three minutes. A
-          // success resets the count, and no balloon is shown when no chassis is present.
-          if (attemptCount == ATTEMPTS_TO_ENABLE_CONTROLLER && lightZoneController.IsChassisPresent)
+          if (!monitoringEnabled && !DisabledByUser && !DisabledByEvent && !s3ModeInProgress)
           {
-            var msg = Resources.ControllerCommunicationError;
-            trayIconOperations.ShowBalloon(msg, ToolTipIcon.Error);
+            LogManager.Log(LogLevel.Trace, "WatchDogEnableControllerThread", "Trying to enable controller. " + DateTime.Now);
+            enableGalraLix();
+
+            if (!monitoringEnabled)
+              attemptCount++;
+            else
+              attemptCount = 0;
+            // attemptCount is compared with ==, so the error balloon shows only once per failure
+            // streak, after 12 failed tries. At 15 s per pass that is roughly three minutes. A
+            // success resets the count, and no balloon is shown when no chassis is present.
+            if (attemptCount == ATTEMPTS_TO_ENABLE_CONTROLLER && lightZoneController.IsChassisPresent)
+            {
+              var msg = Resources.ControllerCommunicationError;
+              trayIconOperations.ShowBalloon(msg, ToolTipIcon.Error);
+            }
           }
         }
 
@@ -555,7 +569,7 @@ namespace GarriVel.GalraLix.Controller
     {
       // The window handle is passed as a decimal argument, so the handle must already exist; this
       // runs from Load.
-      var hookProcess = new Process
+      using (var hookProcess = new Process
       {
         StartInfo =
         {
@@ -564,9 +578,8 @@ namespace GarriVel.GalraLix.Controller
           WindowStyle = ProcessWindowStyle.Hidden,
           CreateNoWindow = true
         }
-      };
-  
-      hookProcess.Start();
+      })
+        hookProcess.Start();
     }
 
     private void closingApplication()
@@ -610,11 +623,14 @@ namespace GarriVel.GalraLix.Controller
       if (ApplicationSettings.GoDarkModeActive) return;
 
       // Another program's disable keeps the watchdog idle until its enable.
-      DisabledByEvent = !enabled;
-      if (!enabled)
-        disableGalraLixEvents(false, false, true);
-      else
-        enableGalraLix();
+      lock (stateLock)
+      {
+        DisabledByEvent = !enabled;
+        if (!enabled)
+          disableGalraLixEvents(false, false, true);
+        else
+          enableGalraLix();
+      }
     }
 
     private void lightZoneController_LightsUpdated()
@@ -624,10 +640,13 @@ namespace GarriVel.GalraLix.Controller
 
     private void lightZoneController_SetGoDarkStatus(bool goDarkState)
     {
-      if (goDarkState)
-        goDark(false);
-      else
-        enableGalraLix();
+      lock (stateLock)
+      {
+        if (goDarkState)
+          goDark(false);
+        else
+          enableGalraLix();
+      }
     }
 
     private void trayIcon_GalraLixEditorItem(object sender, EventArgs e)

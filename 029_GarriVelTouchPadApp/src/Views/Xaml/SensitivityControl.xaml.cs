@@ -76,6 +76,8 @@ namespace GarriVel.TouchPad.App.Views.Xaml
 
         private void setContactArea(object sender, RoutedEventArgs e)
         {
+            // Slider changes are not passed on until a presenter has been assigned.
+            if (Presenter == null) return;
             Presenter.setContactArea();
         }
 
