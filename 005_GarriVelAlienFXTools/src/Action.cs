@@ -102,14 +102,14 @@ namespace GarriVel.AlienFX.Tools
 
         /// <summary>
         /// Frame count is the preview time split into steps of one theme tempo, using integer
-        /// division. A tempo of 0 becomes 200 ms. Example: 1.5 s gives 1500 ms short and 3000 ms
-        /// long; at 200 ms that is 7 and 15 frames.
+        /// division, and at least one. A tempo of 0 becomes 200 ms. Example: 1.5 s gives 1500 ms
+        /// short and 3000 ms long; at 200 ms that is 7 and 15 frames.
         /// </summary>
         private void calculateFramesTimes()
         {
             if (_themeTempo == 0) _themeTempo = 200; //200ms (5FPS) by default
             _totalPreviewTime = _duration == DurationEnum.Long ? this.longActionPreviewTime : this.shortActionPreviewTime;
-            _previewFrames = _totalPreviewTime / _themeTempo;
+            _previewFrames = System.Math.Max(1, _totalPreviewTime / _themeTempo);
         }
 
         public void ReCalculateFramesTimes(int newThemeTempo, double actionDuration)

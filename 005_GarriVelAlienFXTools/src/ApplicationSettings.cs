@@ -364,12 +364,14 @@ namespace GarriVel.AlienFX.Tools
                 if (key == null)
                 {
                     key = root.OpenSubKey(keyName, true);
-                    key.CreateSubKey(subkeyName);
+                    key.CreateSubKey(subkeyName).Close();
+                    key.Close();
                     key = root.OpenSubKey(regKeyName, true);
                     if (key == null) return;
                 }
 
                 key.SetValue(valueName, value);
+                key.Close();
             }
             catch (Exception e)
             {
@@ -386,11 +388,13 @@ namespace GarriVel.AlienFX.Tools
             try
             {
                 var regKeyName = string.Format("{0}\\{1}", keyName, subkeyName);
-                var key = root.OpenSubKey(regKeyName, false);
-                if (key != null)
+                using (var key = root.OpenSubKey(regKeyName, false))
                 {
-                    var value = key.GetValue(valueName);
-                    return value != null ? value : defaultValue;
+                    if (key != null)
+                    {
+                        var value = key.GetValue(valueName);
+                        return value != null ? value : defaultValue;
+                    }
                 }
             }
             catch { }

@@ -13,11 +13,14 @@ namespace GarriVel.AlienFX.Tools
         {
             var dce = new NamedEvent("DISABLE_CONTROLLER", true, false);
             dce.Set();
+            dce.Handle.Close();
             // Nothing ever sets this local event, so the wait always times out and acts as a
             // one-second pause after signalling.
-            var resetEvent = new AutoResetEvent(false);
-            resetEvent.Reset();
-            resetEvent.WaitOne(1000, false);
+            using (var resetEvent = new AutoResetEvent(false))
+            {
+                resetEvent.Reset();
+                resetEvent.WaitOne(1000, false);
+            }
         }
 
         public void Enable()

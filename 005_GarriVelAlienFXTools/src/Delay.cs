@@ -26,6 +26,7 @@ namespace GarriVel.AlienFX.Tools
 
         public void Dispose()
         {
+            wait.Close();
             wait = null;
         }
     }

@@ -47,8 +47,8 @@ namespace GarriVel.AlienFX.Tools
         public event DataModifiedHandler DataModified;
         /// <summary>
         /// Loading stops at the first device that fails, and devices added before it stay in the
-        /// list. Afterwards the device matching the first dataset row becomes current. Exceptions
-        /// are shown in a message box and return false.
+        /// list, and false is returned. Afterwards the device matching the first dataset row becomes
+        /// current. Exceptions are shown in a message box and return false.
         /// </summary>
         public bool LoadFromDataset(ThemeDataset themeDataset)
         {
@@ -70,8 +70,6 @@ namespace GarriVel.AlienFX.Tools
                     var row = themeDataset.Devices.Rows[0] as ThemeDataset.DevicesRow;
                     currentDevice = this[row.Model];
                 }
-
-                result = true;
             }
             catch (Exception e)
             {

@@ -159,10 +159,10 @@ namespace GarriVel.AlienFX.Tools
                 if (oldThemeName == newThemeName)
                 {
                     // The backup name puts a marker before the extension, so "a.xml" becomes
-                    // "a.OldVersionTheme.xml". File.Move throws if that name already exists, and
-                    // the call then returns false.
+                    // "a.OldVersionTheme.xml" and "a" becomes "a.OldVersionTheme". File.Move throws
+                    // if that name already exists, and the call then returns false.
                     newName = Path.GetExtension(oldThemeName);
-                    tmpOldThemeName = oldThemeName.Replace(newName, ".OldVersionTheme" + newName);
+                    tmpOldThemeName = Path.ChangeExtension(oldThemeName, ".OldVersionTheme" + newName);
                     File.Move(oldThemeName, tmpOldThemeName);
                 }
                 // The schema is written with the data so the file can be read back into a typed

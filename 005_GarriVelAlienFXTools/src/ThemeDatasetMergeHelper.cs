@@ -47,6 +47,7 @@ public class ThemeDatasetMergeHelper
                 try
                 {
                     ThemeDataset.DeviceTypesRow newRow = target.DeviceTypes.NewDeviceTypesRow();
+                    newRow.DeviceTypeID = row.DeviceTypeID;
                     newRow.Description = row.Description;
                     target.DeviceTypes.AddDeviceTypesRow(newRow);
                 }
@@ -188,6 +189,7 @@ public class ThemeDatasetMergeHelper
                 try
                 {
                     ThemeDataset.ActionTypesRow newRow = target.ActionTypes.NewActionTypesRow();
+                    newRow.ActionTypeID = row.ActionTypeID;
                     newRow.Name = row.Name;
                     newRow.PseudoAction = row.PseudoAction;
                     target.ActionTypes.AddActionTypesRow(newRow);

@@ -82,6 +82,8 @@ namespace GarriVel.AlienFX.Tools
                         {
                             if (createUserDefaultActiveTheme())
                             {
+                                // The rebuilt default theme is the one loaded.
+                                themeFileName = GetActiveTheme();
                                 isValidTheme = LoadingThemeResult.AllOk;
                             }
                         }
@@ -145,9 +147,8 @@ namespace GarriVel.AlienFX.Tools
                 if (activeThemeKey != null)
                 {
                     result = (string)activeThemeKey.GetValue("Theme");
+                    activeThemeKey.Close();
                 }
-
-                Registry.CurrentUser.Close();
                 
                 if(activeThemeKey == null || !File.Exists(result))
                 {
@@ -158,6 +159,7 @@ namespace GarriVel.AlienFX.Tools
                         if (activeThemeKey != null)
                         {
                             result = (string)activeThemeKey.GetValue("Theme");
+                            activeThemeKey.Close();
                         }
                     }
                     else
@@ -289,7 +291,8 @@ namespace GarriVel.AlienFX.Tools
             if (softwareKey != null)
             {
                 // Create a subkey in order to save the theme name active
-                softwareKey.CreateSubKey(@"Cyberel\Cyberel AlienFX\ActiveTheme");
+                softwareKey.CreateSubKey(@"Cyberel\Cyberel AlienFX\ActiveTheme").Close();
+                softwareKey.Close();
 
                 // Open it for writing
                 softwareKey = Registry.CurrentUser.OpenSubKey(@"Software\Cyberel\Cyberel AlienFX\ActiveTheme", true);
@@ -301,6 +304,7 @@ namespace GarriVel.AlienFX.Tools
             }
             // Save the active theme name to register.
             softwareKey.SetValue("Theme", userDefaultTheme);
+            softwareKey.Close();
             return true;
         }
 
@@ -686,7 +690,8 @@ namespace GarriVel.AlienFX.Tools
                     {
                         return false; // Error
                     }
-                    softwareKey.CreateSubKey(@"Cyberel\Cyberel AlienFX\ActiveTheme\");
+                    softwareKey.CreateSubKey(@"Cyberel\Cyberel AlienFX\ActiveTheme\").Close();
+                    softwareKey.Close();
                     activeThemeKey = Registry.CurrentUser.OpenSubKey(@"Software\Cyberel\Cyberel AlienFX\ActiveTheme\", true);
                     if (activeThemeKey == null)
                     {
@@ -695,6 +700,7 @@ namespace GarriVel.AlienFX.Tools
                 }
                 // Save the active theme name to register.
                 activeThemeKey.SetValue("Theme", fileName);
+                activeThemeKey.Close();
                 result = true;
             }
             catch (Exception ex)

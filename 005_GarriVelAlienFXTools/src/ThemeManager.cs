@@ -66,7 +66,11 @@ namespace GarriVel.AlienFX.Tools
                         // GetActiveTheme can itself create and register the default theme when the
                         // registry entry or its file is missing.
                         if (themeFileName == GetActiveTheme() && createUserDefaultActiveTheme())
+                        {
+                            // The regenerated theme is the one loaded, under its own name.
+                            themeFileName = GetActiveTheme();
                             result = LoadingThemeResult.AllOk;
+                        }
                     }
 
                     switch (result)
@@ -119,8 +123,10 @@ namespace GarriVel.AlienFX.Tools
             {
                 RegistryKey key = Registry.CurrentUser.OpenSubKey("Software\\Cyberel\\Cyberel AlienFX\\ActiveTheme", false);
                 if (key != null)
+                {
                     activeTheme = (string)key.GetValue("Theme");
-                Registry.CurrentUser.Close();
+                    key.Close();
+                }
 
                 // A missing key or a missing file triggers building the default theme. After that
                 // the path is read back from the registry that the build just wrote.
@@ -130,7 +136,10 @@ namespace GarriVel.AlienFX.Tools
                     {
                         key = Registry.CurrentUser.OpenSubKey("Software\\Cyberel\\Cyberel AlienFX\\ActiveTheme", false);
                         if (key != null)
+                        {
                             activeTheme = (string)key.GetValue("Theme");
+                            key.Close();
+                        }
                     }
                     else
                     {
@@ -235,13 +244,15 @@ namespace GarriVel.AlienFX.Tools
             {
                 // CreateSubKey creates any missing intermediate keys. The key is then reopened
                 // with write access before the value is set.
-                key.CreateSubKey("Cyberel\\Cyberel AlienFX\\ActiveTheme");
+                key.CreateSubKey("Cyberel\\Cyberel AlienFX\\ActiveTheme").Close();
+                key.Close();
                 key = Registry.CurrentUser.OpenSubKey("Software\\Cyberel\\Cyberel AlienFX\\ActiveTheme", true);
             }
             if (key == null)
                 return false;
 
             key.SetValue("Theme", userDefaultTheme);
+            key.Close();
             return true;
         }
 
@@ -524,12 +535,14 @@ namespace GarriVel.AlienFX.Tools
                     key = Registry.CurrentUser.OpenSubKey("Software", true);
                     if (key == null)
                         return false;
-                    key.CreateSubKey("Cyberel\\Cyberel AlienFX\\ActiveTheme\\");
+                    key.CreateSubKey("Cyberel\\Cyberel AlienFX\\ActiveTheme\\").Close();
+                    key.Close();
                     key = Registry.CurrentUser.OpenSubKey("Software\\Cyberel\\Cyberel AlienFX\\ActiveTheme\\", true);
                     if (key == null)
                         return false;
                 }
                 key.SetValue("Theme", fileName);
+                key.Close();
                 result = true;
             }
             catch (Exception ex)

@@ -120,6 +120,8 @@ namespace GarriVel.AlienFX.Tools
         {
             if (_icon == null) { return; }
             _icon.ContextMenu = menu;
+            // Removed first, so a rebuilt menu leaves one handler.
+            _icon.DoubleClick -= icon_DoubleClick;
             _icon.DoubleClick += icon_DoubleClick;
         }
 

@@ -1,7 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using GarriVel.AlienFX.ModelResources.Domain;
 using GarriVel.AlienFX.Tools;
 using GarriVel.AlienFX.Tools.Classes;
@@ -44,6 +47,19 @@ public class AlienFXToolsTests {
         Assert.Equal(3, merged.GetZonesRows().Length);
         Assert.Equal("#FF0000FF", merged.GetZonesRows()[0].GetActionsRows()[0].Color1);
         Assert.Equal(8, target.Zones.Count);
+    }
+
+    [Fact]
+    public void ATrayIconWhoseMenuIsRebuiltRaisesOneDoubleClick() {
+        var icon = new TrayIcon();
+        int clicks = 0;
+        icon.DoubleClick += (sender, e) => clicks++;
+        icon.ChangeContextMenu(new ContextMenu());
+        icon.ChangeContextMenu(new ContextMenu());
+        object notifyIcon = typeof(TrayIcon).GetField("_icon", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(icon);
+        typeof(NotifyIcon).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(notifyIcon, new object[] { EventArgs.Empty });
+        icon.Release();
+        Assert.Equal(1, clicks);
     }
 
     [Fact]

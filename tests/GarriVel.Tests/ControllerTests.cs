@@ -69,7 +69,8 @@ public class ControllerFixture : IDisposable {
 public class ControllerTests : IClassFixture<ControllerFixture> {
     const string StartCommands = "commands=0003000000030000FF000000 0001010000600000FFFF0000 000400000000000000000000 000302000100FFFFFF000000";
     readonly ControllerFixture controller;
-    readonly RegistryKey settings = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Cyberel\Cyberel AlienFX");
+    /// <summary>Opened anew for each read: under Mono a key that the controller closes no longer shows another handle its values.</summary>
+    static RegistryKey settings => Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Cyberel\Cyberel AlienFX");
 
     public ControllerTests(ControllerFixture controller) {
         this.controller = controller;

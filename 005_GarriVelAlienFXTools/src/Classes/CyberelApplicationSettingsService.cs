@@ -22,9 +22,11 @@ namespace GarriVel.AlienFX.Tools.Classes
 		/// </summary>
 		public virtual string ReadColorFromRegistry()
 		{
-			var key = Registry.LocalMachine.OpenSubKey(@"Software\Cyberel\Cyberel AlienFX", false);
-			if (key == null) return null;
-			return key.GetValue("DefaultColor") as string;
+			using (var key = Registry.LocalMachine.OpenSubKey(@"Software\Cyberel\Cyberel AlienFX", false))
+			{
+				if (key == null) return null;
+				return key.GetValue("DefaultColor") as string;
+			}
 		}
 	}
 }

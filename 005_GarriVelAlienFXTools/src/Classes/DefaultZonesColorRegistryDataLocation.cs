@@ -33,14 +33,15 @@ namespace GarriVel.AlienFX.Tools.Classes
 			if (colors == null) return;
 			try
 			{
-				RegistryKey colorFilesKey = Root.CreateSubKey(ColorsKeyName);
-
-				if (colorFilesKey == null)
-					return;
-
-				foreach (KeyValuePair<string, string> pair in colors)
+				using (RegistryKey colorFilesKey = Root.CreateSubKey(ColorsKeyName))
 				{
-					colorFilesKey.SetValue(pair.Key, pair.Value, RegistryValueKind.String);
+					if (colorFilesKey == null)
+						return;
+
+					foreach (KeyValuePair<string, string> pair in colors)
+					{
+						colorFilesKey.SetValue(pair.Key, pair.Value, RegistryValueKind.String);
+					}
 				}
 			}
 			catch

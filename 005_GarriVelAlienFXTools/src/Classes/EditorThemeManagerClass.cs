@@ -559,7 +559,7 @@ namespace GarriVel.AlienFX.Tools.Classes
         public void AddDeviceDataToTheme(Device device)
         {
             // A device whose model is already in the theme is ignored. Failures while adding are
-            // swallowed without a message.
+            // shown in a message box.
             bool isDeviceAdded = devices.FirstOrDefault(x => x.Model == device.Model) != null;
 
             if (isDeviceAdded)
@@ -570,8 +570,9 @@ namespace GarriVel.AlienFX.Tools.Classes
                 this.loadDeviceData(this.themeDS, device.VID, device.PID, null);
                 this.reloadLoadThemeFromDS();
             }
-            catch
+            catch (Exception ex)
             {
+                GarriVel.Tools.MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), ex.Message);
             }
         }
 

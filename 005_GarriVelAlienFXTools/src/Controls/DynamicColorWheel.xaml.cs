@@ -108,8 +108,9 @@ namespace GarriVel.AlienFX.Tools.Controls
         {
             cleanRadioButtonList();
 
-            setColor(Colors.Transparent);
+            // One-colour mode first, so both halves are cleared.
             ActionType = ActionEnum.SetColor;
+            setColor(Colors.Transparent);
         }
 
         public void SetData(Action data, bool isBlackAllowed)
@@ -431,7 +432,11 @@ namespace GarriVel.AlienFX.Tools.Controls
             var itemPath = sender as PathRadioButton;
             if (tempColor == colorToChange)
             {
-                itemPath.IsChecked = true;
+                // An item that is already checked raises no Checked event, so it is applied here.
+                if (itemPath.IsChecked == true)
+                    selectColotItem(itemPath, true);
+                else
+                    itemPath.IsChecked = true;
             }
             else
             {

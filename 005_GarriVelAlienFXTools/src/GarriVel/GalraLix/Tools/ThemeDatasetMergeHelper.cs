@@ -202,6 +202,8 @@ namespace GarriVel.AlienFX.Tools
                     try
                     {
                         ThemeDataset.ActionTypesRow newRow = this.target.ActionTypes.NewActionTypesRow();
+                        // The ID is kept, as the copied actions and pseudo-action rows refer to it.
+                        newRow.ActionTypeID = actionTypesRow.ActionTypeID;
                         newRow.Name = actionTypesRow.Name;
                         newRow.PseudoAction = actionTypesRow.PseudoAction;
 

@@ -226,7 +226,7 @@ namespace GarriVel.AlienFX.Tools
                 }
                 _zoneID = zoneID;
                 _id = rows[0].ID;
-                _name = rows[0].ID.ToString();
+                _name = rows[0].Name;
                 _loop = rows[0].Loop;
                 _fixed = rows[0].Fixed;
                 // Flags are stored as hex text, e.g. 0x7F is saved as "007F" by CopyToDataset and
@@ -382,6 +382,7 @@ namespace GarriVel.AlienFX.Tools
             _actions[0].Color1 = primaryColor;
             _actions[0].Color2 = secondaryColor;
             OnPropertyChanged("PrimaryInitialColor");
+            OnPropertyChanged("SecondaryInitialColor");
         }
 
         // Returns the color that should be seen at this point in time
