@@ -50,14 +50,16 @@ namespace GarriVel.AlienFX.ModelResources.Domain
                     return null;
                 }
 
-                var stream = assembly.GetManifestResourceStream(resourceName);
-                if (stream == null)
+                using (var stream = assembly.GetManifestResourceStream(resourceName))
                 {
-                    return null;
-                }
+                    if (stream == null)
+                    {
+                        return null;
+                    }
 
-                var deserializer = new XmlSerializer(typeof(List<ColorData>));
-                return deserializer.Deserialize(stream) as List<ColorData>;
+                    var deserializer = new XmlSerializer(typeof(List<ColorData>));
+                    return deserializer.Deserialize(stream) as List<ColorData>;
+                }
             }
             catch
             {

@@ -56,17 +56,19 @@ namespace GarriVel.AlienFX.ModelResources.Domain
                     return null;
                 }
 
-                var stream = assembly.GetManifestResourceStream(resourceName);
-                if (stream == null)
+                using (var stream = assembly.GetManifestResourceStream(resourceName))
                 {
-                    return null;
-                }
+                    if (stream == null)
+                    {
+                        return null;
+                    }
 
-                var deserializer = new XmlSerializer(typeof(List<IndependentLed>));
-                var result = deserializer.Deserialize(stream) as List<IndependentLed>;
-                if (result != null)
-                {
-                    return result.Where(led => led.Type == IndepedentLedType.Keypad).ToList();
+                    var deserializer = new XmlSerializer(typeof(List<IndependentLed>));
+                    var result = deserializer.Deserialize(stream) as List<IndependentLed>;
+                    if (result != null)
+                    {
+                        return result.Where(led => led.Type == IndepedentLedType.Keypad).ToList();
+                    }
                 }
             }
             catch

@@ -88,12 +88,10 @@ namespace GarriVel.AlienFX.ModelResources.Domain
                 return true;
             }
 
-            model = localModel;
-
             Assembly resourceAssembly;
             if (ModelValidator.IsModelDefined(localModel))
             {
-                resourceAssembly = ModelResourcesAssemblyRepository.GetModelResourceAssembly(model);
+                resourceAssembly = ModelResourcesAssemblyRepository.GetModelResourceAssembly(localModel);
             }
             else
             {
@@ -102,7 +100,7 @@ namespace GarriVel.AlienFX.ModelResources.Domain
                 {
                     return false;
                 }
-                resourceAssembly = ModelResourcesAssemblyRepository.GetModelResourceAssembly(model, genericDevice.ResourceDLL);
+                resourceAssembly = ModelResourcesAssemblyRepository.GetModelResourceAssembly(localModel, genericDevice.ResourceDLL);
             }
 
             if (resourceAssembly == null)
@@ -116,15 +114,19 @@ namespace GarriVel.AlienFX.ModelResources.Domain
                 return false;
             }
 
-            var stream = resourceAssembly.GetManifestResourceStream(resourceName);
-            if (stream == null)
+            using (var stream = resourceAssembly.GetManifestResourceStream(resourceName))
             {
-                return false;
-            }
+                if (stream == null)
+                {
+                    return false;
+                }
 
-            // Replaces the whole drawing. Handlers are wired afterwards because they attach to
-            // elements of this new tree.
-            Content = XamlReader.Load(stream);
+                // Replaces the whole drawing. Handlers are wired afterwards because they attach to
+                // elements of this new tree.
+                Content = XamlReader.Load(stream);
+            }
+            // The model is kept only once its drawing is loaded, so a failed load is tried again.
+            model = localModel;
 
             InitEventHandlers();
             // Uses localModel's short assembly name in a pack URI, so the image comes from the

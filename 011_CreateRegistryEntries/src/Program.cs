@@ -51,15 +51,17 @@ namespace CreateRegistryEntries
 
         private static bool existValue(string keyName, string valueName)
         {
-            RegistryKey keyAviEvent = Registry.LocalMachine.OpenSubKey(keyName, false);
-            if (keyAviEvent == null)
+            using (RegistryKey keyAviEvent = Registry.LocalMachine.OpenSubKey(keyName, false))
             {
-                return false;
-            }
+                if (keyAviEvent == null)
+                {
+                    return false;
+                }
 
-            // A value that exists with any data counts as present; only a missing value gives
-            // null.
-            return keyAviEvent.GetValue(valueName) != null;
+                // A value that exists with any data counts as present; only a missing value gives
+                // null.
+                return keyAviEvent.GetValue(valueName) != null;
+            }
         }
 
         private static void setRegistryValue(string keyName, string valueName, object value, RegistryValueKind type)
@@ -99,12 +101,15 @@ namespace CreateRegistryEntries
             {
                 // Creating a subkey that already exists opens it instead, so repeated runs are
                 // harmless.
-                key.CreateSubKey(subKey);
-                key.Close();
+                key.CreateSubKey(subKey).Close();
             }
             catch
             {
                 return false;
+            }
+            finally
+            {
+                key.Close();
             }
 
             return true;

@@ -59,6 +59,7 @@ namespace InstallDeviceIDs
             try
             {
                 RegistryKey key = rk.CreateSubKey(subKey);
+                key.Close();
                 rk.Close();
             }
             catch {}

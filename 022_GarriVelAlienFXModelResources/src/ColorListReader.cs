@@ -24,7 +24,8 @@ namespace GarriVel.AlienFX.ModelResources
                 StreamResourceInfo sri = Application.GetResourceStream(new Uri(resourcesPath, UriKind.Absolute));
 
                 XmlSerializer serializer = new XmlSerializer(typeof(List<ColorData>));
-                return serializer.Deserialize(sri.Stream) as List<ColorData>; 
+                using (sri.Stream)
+                    return serializer.Deserialize(sri.Stream) as List<ColorData>; 
             }
             catch
             {

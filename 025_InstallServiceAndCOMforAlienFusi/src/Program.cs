@@ -137,7 +137,7 @@ namespace InstallServiceAndCOMforAlienFusion
         {
             RegistryKey regKey = Registry.ClassesRoot.OpenSubKey(keyName, true);
             if (regKey == null) { return; }
-            regKey.CreateSubKey(subKey);
+            regKey.CreateSubKey(subKey).Close();
             regKey.Close();
             SetRegistryValue(string.Format(@"{0}\{1}", keyName, subKey), valueName, value, type);
             SetRegistryValue(string.Format(@"{0}\{1}", keyName, subKey), valueName, value, type);

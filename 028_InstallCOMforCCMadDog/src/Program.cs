@@ -145,7 +145,7 @@ namespace InstallCOMforCCMadDog
             {
                 return;
             }
-            key.CreateSubKey(subKey);
+            key.CreateSubKey(subKey).Close();
             key.Close();
             SetRegistryValue(string.Format(@"{0}\{1}", keyName, subKey), valueName, value, type);
             SetRegistryValue(string.Format(@"{0}\{1}", keyName, subKey), valueName, value, type);

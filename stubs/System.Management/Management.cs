@@ -10,7 +10,7 @@ using System.Text.RegularExpressions;
 using System.Xml.Linq;
 
 namespace System.Management {
-    public class ManagementObjectSearcher {
+    public class ManagementObjectSearcher : IDisposable {
         readonly string scope;
         readonly string query;
 
@@ -34,9 +34,11 @@ namespace System.Management {
                 .Select(e => new ManagementObject(e));
             return new ManagementObjectCollection(found.ToList());
         }
+
+        public void Dispose() { }
     }
 
-    public class ManagementObjectCollection : IEnumerable {
+    public class ManagementObjectCollection : IEnumerable, IDisposable {
         readonly List<ManagementObject> objects;
 
         internal ManagementObjectCollection(List<ManagementObject> objects) {
@@ -46,6 +48,8 @@ namespace System.Management {
         public int Count => objects.Count;
 
         public IEnumerator GetEnumerator() => objects.GetEnumerator();
+
+        public void Dispose() { }
     }
 
     public class ManagementObject {

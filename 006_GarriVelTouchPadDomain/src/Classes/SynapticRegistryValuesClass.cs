@@ -14,14 +14,16 @@ namespace GarriVel.TouchPad.Domain.Classes
                 // A missing key, a missing value, a value that is not an int, or any access error
                 // all give false.
                 try {
-                    var data = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Synaptics\SynTPCpl");
-                    if (data == null)
-                        return false;
-                    var hideChkBox = data.GetValue("HideChkBoxIfExtMouse");
-                    if (hideChkBox == null)
-                        return false;
-                    // Returns true only when the stored value is 0.
-                    return ((int) hideChkBox == 0) ? true : false;
+                    using (var data = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Synaptics\SynTPCpl"))
+                    {
+                        if (data == null)
+                            return false;
+                        var hideChkBox = data.GetValue("HideChkBoxIfExtMouse");
+                        if (hideChkBox == null)
+                            return false;
+                        // Returns true only when the stored value is 0.
+                        return ((int) hideChkBox == 0) ? true : false;
+                    }
                 } catch {
                     return false;
                 }

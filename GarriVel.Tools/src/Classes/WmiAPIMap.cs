@@ -21,10 +21,14 @@ namespace GarriVel.Tools.Classes {
                     managementObjectSearcher = new ManagementObjectSearcher(query);
 
                 managementObjectCollection = managementObjectSearcher.Get();
+                managementObjectSearcher.Dispose();
                 // Count runs the enumeration, so an empty result is caught here before any caller
                 // iterates.
                 if (managementObjectCollection.Count == 0)
+                {
+                    managementObjectCollection.Dispose();
                     return null;
+                }
 
                 return managementObjectCollection;
             } catch {

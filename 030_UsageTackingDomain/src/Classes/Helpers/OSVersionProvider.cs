@@ -11,11 +11,14 @@ namespace UsageTacking.Domain.Classes.Helpers
         public static string GetOSFriendlyName()
         {
             string result               = string.Empty;
-            var    searchClient         = new ManagementObjectSearcher("SELECT Caption FROM Win32_OperatingSystem");
-            foreach (ManagementObject os in searchClient.Get())
+            using (var searchClient     = new ManagementObjectSearcher("SELECT Caption FROM Win32_OperatingSystem"))
+            using (var operatingSystems = searchClient.Get())
             {
-                result = os["Caption"].ToString();
-                break;
+                foreach (ManagementObject os in operatingSystems)
+                {
+                    result = os["Caption"].ToString();
+                    break;
+                }
             }
 
             return result;
