@@ -184,9 +184,10 @@ namespace GarriVel.CommandCenter.Tools.Classes
             {
                 ManagementObjectCollection systems = new WmiAPIMap().GetInstances("SELECT Manufacturer FROM Win32_ComputerSystem");
                 if (systems != null)
-                    foreach (ManagementObject system in systems)
-                        if (system["Manufacturer"].ToString().IndexOf("Torritix", StringComparison.OrdinalIgnoreCase) >= 0)
-                            return Manufacturer.Torritix;
+                    using (systems)
+                        foreach (ManagementObject system in systems)
+                            if (system["Manufacturer"].ToString().IndexOf("Torritix", StringComparison.OrdinalIgnoreCase) >= 0)
+                                return Manufacturer.Torritix;
                 return Manufacturer.Cyberel;
             }
         }

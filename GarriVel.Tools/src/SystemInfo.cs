@@ -42,8 +42,9 @@ namespace GarriVel.Tools
             {
                 ManagementObjectCollection systems = new WmiAPIMap().GetInstances("SELECT Model FROM Win32_ComputerSystem");
                 if (systems != null)
-                    foreach (ManagementObject system in systems)
-                        return system["Model"].ToString();
+                    using (systems)
+                        foreach (ManagementObject system in systems)
+                            return system["Model"].ToString();
                 return string.Empty;
             }
         }

@@ -178,7 +178,11 @@ namespace GarriVel.AlienFusion.Domain.impl
         private static bool isMet(IEnumerable<IHardwareRequirement> requirements)
         {
             var wmi = new GarriVel.Tools.Classes.WmiAPIMap();
-            return requirements.All(requirement => wmi.GetInstances(requirement.WmiQuery) != null);
+            return requirements.All(requirement =>
+            {
+                using (var instances = wmi.GetInstances(requirement.WmiQuery))
+                    return instances != null;
+            });
         }
     }
 

@@ -187,9 +187,13 @@ namespace GarriVel.AlienFusion.Domain.impl
         {
             ManagementObjectCollection monitors = GetInstances("SELECT * FROM WmiMonitorBrightnessMethods", @"root\WMI");
             ManagementObjectCollection levels = GetInstances("SELECT CurrentBrightness FROM WmiMonitorBrightness", @"root\WMI");
-            if (monitors == null || levels == null)
-                return null;
-            return new MonitorBrightness(monitors.Cast<ManagementObject>().First(), Convert.ToInt32(levels.Cast<ManagementObject>().First()["CurrentBrightness"]));
+            using (monitors)
+            using (levels)
+            {
+                if (monitors == null || levels == null)
+                    return null;
+                return new MonitorBrightness(monitors.Cast<ManagementObject>().First(), Convert.ToInt32(levels.Cast<ManagementObject>().First()["CurrentBrightness"]));
+            }
         }
 
         private class MonitorBrightness : IWmiMonitorBrightness
