@@ -18,18 +18,18 @@ namespace UninstallCOMforCCBiosSupport
                     platformExtension = "64";
                 }
 
-                string one = "";
-                foreach (string temp in args)
+                string arguments = "";
+                foreach (string argument in args)
                 {
-                    one += " " + temp;
+                    arguments += " " + argument;
                 }
                 // The arguments are rejoined with spaces before splitting on '#', so folder paths
                 // containing spaces survive. Part 0 is whatever precedes the first '#' and is
                 // ignored; each later part drops its first character, e.g. " #xC:\Sup\ #yC:\App\"
                 // gives "C:\Sup\" and "C:\App\". Fewer than two '#' throws and nothing is removed.
-                string[] two = one.Trim().Split('#');
-                string supportDir = two[1].Substring(1);
-                string targetDir = two[2].Substring(1);
+                string[] fields = arguments.Trim().Split('#');
+                string supportDir = fields[1].Substring(1);
+                string targetDir = fields[2].Substring(1);
                 RunRegistrationUtils(supportDir, targetDir, platformExtension);
                 DeleteCCBiosSupportRegistryValues();
             }
