@@ -38,7 +38,7 @@ namespace UninstallCOMforCCMadDog
                     string supportDir =  theArgArray[1].Substring(1);
                     string targetDir =  theArgArray[2].Substring(1);
                     RunRegistrationUtils(supportDir, targetDir, platform);
-                    DeleteCCBiosSupportRegistryValues();
+                    DeleteCCMadDogRegistryValues();
                 }
             }
             catch (Exception e)
@@ -51,7 +51,7 @@ namespace UninstallCOMforCCMadDog
         /// Each key is deleted on its own, so a missing or locked key does not stop the other
         /// deletions.
         /// </summary>
-        private static void DeleteCCBiosSupportRegistryValues()
+        private static void DeleteCCMadDogRegistryValues()
         {
             try
             {
