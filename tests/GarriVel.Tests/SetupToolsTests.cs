@@ -16,7 +16,7 @@ public class SetupToolsTests {
         Assert.NotNull(Machine.OpenSubKey(Devices + @"\VID_187C&PID_0511"));
         Assert.NotNull(Machine.OpenSubKey(WowDevices + @"\VID_187C&PID_0512"));
 
-        Parts.RunMain("009_UninstallDeviceIDs", "UninstallDeviceIDs", "VID_187C&PID_0511,VID_0000&PID_0000");
+        Parts.RunMain("UninstallDeviceIDs", "UninstallDeviceIDs", "VID_187C&PID_0511,VID_0000&PID_0000");
         Assert.Null(Machine.OpenSubKey(Devices + @"\VID_187C&PID_0511"));
         Assert.Null(Machine.OpenSubKey(WowDevices + @"\VID_187C&PID_0511"));
         Assert.NotNull(Machine.OpenSubKey(Devices + @"\VID_187C&PID_0512"));
