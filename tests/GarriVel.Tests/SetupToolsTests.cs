@@ -52,7 +52,7 @@ public class SetupToolsTests {
         Assert.Equal(@"C:\CC\", wow.GetValue("InstallDir"));
 
         Machine.CreateSubKey(@"SOFTWARE\Cyberel\ATK0100").SetValue("S1_KEY", "x");
-        Parts.RunMain("010_DeleteRegistryEntriesForCC", "DeleteRegistryEntriesForCC");
+        Parts.RunMain("DeleteRegistryEntriesForCC", "DeleteRegistryEntriesForCC");
         Assert.Null(Machine.OpenSubKey(@"SOFTWARE\Cyberel\Command Center"));
         Assert.Null(Machine.OpenSubKey(@"SOFTWARE\Wow6432Node\Cyberel\Command Center"));
         Assert.Null(Machine.OpenSubKey(@"SOFTWARE\Cyberel\ATK0100").GetValue("S1_KEY"));

@@ -25,10 +25,10 @@ namespace DeleteRegistryEntriesForCC
         {
             try
             {
-                using (var registryKeyForIntalls = registryKey.OpenSubKey(subkey, true))
+                using (var key = registryKey.OpenSubKey(subkey, true))
                     // A missing key yields null and is skipped; a missing value throws and is
                     // swallowed.
-                    registryKeyForIntalls?.DeleteValue(value);
+                    key?.DeleteValue(value);
             }
             catch
             {
