@@ -25,7 +25,7 @@ public class SetupToolsTests {
     [Fact]
     public void CreateRegistryEntriesKeepsAStoredDefaultColor() {
         Machine.CreateSubKey(@"SOFTWARE\Cyberel\Cyberel AlienFX").SetValue("DefaultColor", "Red");
-        Parts.RunMain("011_CreateRegistryEntries", "CreateRegistryEntries", "M17x");
+        Parts.RunMain("CreateRegistryEntries", "CreateRegistryEntries", "M17x");
         RegistryKey settings = Machine.OpenSubKey(@"SOFTWARE\Cyberel\Cyberel AlienFX");
         Assert.Equal("M17x", settings.GetValue("Model"));
         Assert.Equal("Red", settings.GetValue("DefaultColor"));

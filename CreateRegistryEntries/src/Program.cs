@@ -12,10 +12,10 @@ namespace CreateRegistryEntries
             try
             {
                 // With no argument, Model is still written, as an empty string.
-                string cybeRelModel = (args.Length > 0) ? args[0] : "";
+                string model = (args.Length > 0) ? args[0] : "";
 
                 createSubKey("SOFTWARE", "Cyberel");
-                setRegistryValue("SOFTWARE\\Cyberel", "Cyberel AlienFX", "Model", cybeRelModel, RegistryValueKind.String);
+                setRegistryValue("SOFTWARE\\Cyberel", "Cyberel AlienFX", "Model", model, RegistryValueKind.String);
                 // DefaultColor is only written when absent, so a colour already stored survives a
                 // reinstall, while Model is overwritten every run.
                 if (!existValue("SOFTWARE\\Cyberel\\Cyberel AlienFX", "DefaultColor"))
@@ -35,7 +35,7 @@ namespace CreateRegistryEntries
                 // From a 64-bit process the plain SOFTWARE paths above reach the 64-bit view, so
                 // the 32-bit copy is written through Wow6432Node explicitly.
                 createSubKey("SOFTWARE\\Wow6432Node", "Cyberel");
-                setRegistryValue("SOFTWARE\\Wow6432Node\\Cyberel", "Cyberel AlienFX", "Model", cybeRelModel, RegistryValueKind.String);
+                setRegistryValue("SOFTWARE\\Wow6432Node\\Cyberel", "Cyberel AlienFX", "Model", model, RegistryValueKind.String);
                 if (!existValue("SOFTWARE\\Wow6432Node\\Cyberel\\Cyberel AlienFX", "DefaultColor"))
                 {
                     setRegistryValue("SOFTWARE\\Wow6432Node\\Cyberel\\Cyberel AlienFX", "DefaultColor", "Blue", RegistryValueKind.String);
@@ -51,16 +51,16 @@ namespace CreateRegistryEntries
 
         private static bool existValue(string keyName, string valueName)
         {
-            using (RegistryKey keyAviEvent = Registry.LocalMachine.OpenSubKey(keyName, false))
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(keyName, false))
             {
-                if (keyAviEvent == null)
+                if (key == null)
                 {
                     return false;
                 }
 
                 // A value that exists with any data counts as present; only a missing value gives
                 // null.
-                return keyAviEvent.GetValue(valueName) != null;
+                return key.GetValue(valueName) != null;
             }
         }
 
