@@ -113,7 +113,7 @@ public class SetupToolsTests {
         var output = new StringWriter();
         Console.SetOut(output);
         try {
-            Parts.RunMain("012_InstallCOMforCCBiosSupport", "InstallCOMforCCBiosSupport", "no-hash");
+            Parts.RunMain("InstallCOMforCCBiosSupport", "InstallCOMforCCBiosSupport", "no-hash");
         } finally {
             Console.SetOut(console);
         }
