@@ -80,12 +80,12 @@ public class SetupToolsTests {
         try {
             Environment.CurrentDirectory = root;
             Directory.CreateDirectory(Path.Combine(store, "elcusb.inf_amd64_x"));
-            Parts.RunMain("013_DriverCheck", "DriverCheck", "2");
+            Parts.RunMain("DriverCheck", "DriverCheck", "2");
             System.Threading.Thread.Sleep(500);
             Assert.False(File.Exists(Path.Combine(root, "ran")));
 
             Directory.Delete(Path.Combine(store, "elcusb.inf_amd64_x"));
-            Parts.RunMain("013_DriverCheck", "DriverCheck", "2");
+            Parts.RunMain("DriverCheck", "DriverCheck", "2");
             for (int i = 0; i < 50 && !File.Exists(Path.Combine(root, "ran")); i++)
                 System.Threading.Thread.Sleep(100);
             Assert.True(File.Exists(Path.Combine(root, "ran")));
