@@ -13,11 +13,11 @@ namespace UninstallAlienSense {
                 foreach (String s in args)
                     input = input + " " + s;
                 string trimmed = input.Trim();
-                string[] s2 = trimmed.Split('#');
+                string[] fields = trimmed.Split('#');
                 // Takes the text after the first '#' and drops its first character, then ignores
                 // any later '#' parts. For "x #C:\Torritix\" the path is "C:\Torritix\". With no '#',
-                // s2[1] throws.
-                string alienPath = s2[1].Substring(1);
+                // fields[1] throws.
+                string alienPath = fields[1].Substring(1);
                 Diagnostics.ProcessStartInfo myinfo = new Diagnostics.ProcessStartInfo();
                 // alienPath must end with a backslash, since "AlienSense\\" is appended directly.
                 myinfo.FileName = String.Format("{0}AlienSense\\", alienPath) + "uninst-fastaccess.exe";
