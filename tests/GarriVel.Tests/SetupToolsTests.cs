@@ -36,7 +36,7 @@ public class SetupToolsTests {
     [Fact]
     public void CommandCenterEntriesAreWrittenSyncedAndDeleted() {
         Machine.CreateSubKey(@"SOFTWARE\Wow6432Node").Close();
-        Parts.RunMain("017_CreateRegistryEntries", "017_CreateRegistryEntries", @"x#C:\CC\#/S");
+        Parts.RunMain("CreateRegistryEntries64", "CreateRegistryEntries64", @"x#C:\CC\#/S");
         RegistryKey wow = Machine.OpenSubKey(@"SOFTWARE\Wow6432Node\Cyberel\Command Center");
         Assert.Equal(@"C:\CC\CommandCenter.exe /S", wow.GetValue("S1_KEY"));
         Assert.Equal("Cyberel Command Center", wow.GetValue("S1_KEY_TITLE"));
