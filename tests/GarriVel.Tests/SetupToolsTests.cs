@@ -12,7 +12,7 @@ public class SetupToolsTests {
     [Fact]
     public void InstallDeviceIDsThenUninstallRemovesOnlyTheNamedOnes() {
         Machine.CreateSubKey(@"SOFTWARE\Wow6432Node").Close();
-        Parts.RunMain("019_InstallDeviceIDs", "InstallDeviceIDs", "VID_187C&PID_0511,", "VID_187C&PID_0512");
+        Parts.RunMain("InstallDeviceIDs", "InstallDeviceIDs", "VID_187C&PID_0511,", "VID_187C&PID_0512");
         Assert.NotNull(Machine.OpenSubKey(Devices + @"\VID_187C&PID_0511"));
         Assert.NotNull(Machine.OpenSubKey(WowDevices + @"\VID_187C&PID_0512"));
 
