@@ -46,7 +46,7 @@ public class SetupToolsTests {
         native.SetValue("InstallDir", @"D:\Other\");
         native.SetValue("S1_KEY", "kept");
         Machine.CreateSubKey(@"SOFTWARE\Wow6432Node\Cyberel\Command Center").DeleteValue("S1_KEY");
-        Parts.RunMain("020_SyncRegistryEntries", "SyncRegistryEntries");
+        Parts.RunMain("SyncRegistryEntries", "SyncRegistryEntries");
         wow = Machine.OpenSubKey(@"SOFTWARE\Wow6432Node\Cyberel\Command Center");
         Assert.Equal("kept", wow.GetValue("S1_KEY"));
         Assert.Equal(@"C:\CC\", wow.GetValue("InstallDir"));

@@ -59,9 +59,8 @@ namespace SyncRegistryEntries
         {
             try
             {
-                // This reads the machine-wide hive, despite the variable name.
-                RegistryKey currentUserKey = Registry.LocalMachine;
-                RegistryKey mySubKey = currentUserKey.OpenSubKey(keyName);
+                RegistryKey localMachineKey = Registry.LocalMachine;
+                RegistryKey mySubKey = localMachineKey.OpenSubKey(keyName);
 
                 if (mySubKey != null)
                 {
