@@ -101,7 +101,7 @@ public class SetupToolsTests {
             + "<Win32_SystemEnclosure><ChassisTypes type=\"UInt16[]\">3,9</ChassisTypes></Win32_SystemEnclosure></wmi>");
         Environment.SetEnvironmentVariable("WMI_DATA", data);
         try {
-            Assert.Equal(Environment.OSVersion.Version.Major == 6 ? 2 : 1, Parts.RunMain("021_DetectPCSystemType", "DetectPCSystemType"));
+            Assert.Equal(Environment.OSVersion.Version.Major == 6 ? 2 : 1, Parts.RunMain("DetectPCSystemType", "DetectPCSystemType"));
         } finally {
             Environment.SetEnvironmentVariable("WMI_DATA", null);
         }
