@@ -61,7 +61,7 @@ public class SetupToolsTests {
     [Fact]
     public void AppLauncherStartsTheProgramWithItsArguments() {
         string file = Path.Combine(Parts.NewFolder("launcher"), "started");
-        Parts.RunMain("024_AppLauncher", "AppLauncher", "touch#" + file);
+        Parts.RunMain("AppLauncher", "AppLauncher", "touch#" + file);
         Assert.True(File.Exists(file));
     }
 

@@ -9,23 +9,23 @@ namespace AppLauncher {
             }
             // Arguments are rejoined with single spaces, so any quoting or spacing inside the
             // original arguments is lost.
-            string file_and_arg_str = "";
+            string fileAndArguments = "";
             foreach (string arg in args) {
-                file_and_arg_str = (file_and_arg_str + " " + arg);
+                fileAndArguments = (fileAndArguments + " " + arg);
             }
             // Trim removes the leading space that the first join always adds.
-            file_and_arg_str = file_and_arg_str.Trim();
-            switch (file_and_arg_str) {
+            fileAndArguments = fileAndArguments.Trim();
+            switch (fileAndArguments) {
                 default: {
                         // Only the text between the first and second '#' becomes the arguments;
                         // anything after a second '#' is dropped.
-                        var args2 = file_and_arg_str.Split(new char[] { '#' });
-                        string fileAndArg_0 = args2[0];
-                        string fileAndArg_1 = "";
-                        if (args2.Length > 1) {
-                            fileAndArg_1 = args2[1];
+                        var fields = fileAndArguments.Split(new char[] { '#' });
+                        string fileName = fields[0];
+                        string arguments = "";
+                        if (fields.Length > 1) {
+                            arguments = fields[1];
                         }
-                        RunProcessAndWaitForExit(fileAndArg_0, fileAndArg_1);
+                        RunProcessAndWaitForExit(fileName, arguments);
                         break;
                     }
             }
