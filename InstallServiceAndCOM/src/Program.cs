@@ -130,17 +130,17 @@ namespace InstallServiceAndCOM
         {
             try
             {
-                ProcessStartInfo processAppearance;
-                processAppearance = new ProcessStartInfo();
-                processAppearance.FileName = fileName;
-                processAppearance.Arguments = arguments;
-                processAppearance.CreateNoWindow = true;
-                processAppearance.WindowStyle = ProcessWindowStyle.Hidden;
+                ProcessStartInfo startInfo;
+                startInfo = new ProcessStartInfo();
+                startInfo.FileName = fileName;
+                startInfo.Arguments = arguments;
+                startInfo.CreateNoWindow = true;
+                startInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 // This line is the only trace of what ran, since the tool's own output and result
                 // are not captured.
-                Console.WriteLine(string.Format("Running: {0} {1}", processAppearance.FileName, processAppearance.Arguments));
+                Console.WriteLine(string.Format("Running: {0} {1}", startInfo.FileName, startInfo.Arguments));
                 Process p = new Process();
-                p.StartInfo = processAppearance;
+                p.StartInfo = startInfo;
                 p.Start();
                 // Without a timeout, a tool that never exits stalls the whole install here.
                 p.WaitForExit();
