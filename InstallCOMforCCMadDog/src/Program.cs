@@ -42,7 +42,7 @@ namespace InstallCOMforCCMadDog
 
                                 // Both directories are prefixed straight onto file names, so each
                                 // must end with a backslash.
-                                RegisterCCBiosSupportCOM(platform, targetDir, supportDir);
+                                RegisterCCMadDogCOM(platform, targetDir, supportDir);
                             }
                         }
                     }
@@ -56,15 +56,15 @@ namespace InstallCOMforCCMadDog
             }
         }
 
-        static private void RegisterCCBiosSupportCOM(string platform, string targetDir, string supportDir)
+        static private void RegisterCCMadDogCOM(string platform, string targetDir, string supportDir)
         {
             // Registration must run first. regasm creates the CLSID key, and SetRegistryValue
             // skips keys that do not exist.
             RunRegistrationUtils(platform, targetDir, supportDir);
-            SetCCBiosSupportCOMRegistryValues(targetDir);
+            SetCCMadDogCOMRegistryValues(targetDir);
         }
 
-        static private void SetCCBiosSupportCOMRegistryValues(string targetDir)
+        static private void SetCCMadDogCOMRegistryValues(string targetDir)
         {
             // CLSID branch values setup
             SetRegistryValue("CLSID\\{1D388A5D-BBBB-4b93-B781-901B3179822A}", "AppID", "{1D388A5D-FC38-4b93-B781-901B3179822A}", RegistryValueKind.String);
