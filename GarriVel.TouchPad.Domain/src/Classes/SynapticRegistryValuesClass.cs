@@ -22,7 +22,7 @@ namespace GarriVel.TouchPad.Domain.Classes
                         if (hideChkBox == null)
                             return false;
                         // Returns true only when the stored value is 0.
-                        return ((int) hideChkBox == 0) ? true : false;
+                        return (int) hideChkBox == 0;
                     }
                 } catch {
                     return false;

@@ -41,31 +41,30 @@ namespace GarriVel.TouchPad.Domain.Classes
         
         public bool GetPropertyFlagValue(SynDeviceProperty property, SynScrollingFlags flag)
         {
-            return isSetBitAtIndex(property, (int) flag);
+            return isAnyBitSet(property, (int) flag);
         }
         
         public bool GetPropertyFlagValue(SynDeviceProperty property, SynGestures flag)
         {
-            return isSetBitAtIndex(property, (int) flag);
+            return isAnyBitSet(property, (int) flag);
         }
 
         public bool GetPropertyFlagValue(AdditionalProperty property, AdditionalFlag flag)
         {
-            return isSetBitAtIndex(property, (int) flag);
+            return isAnyBitSet(property, (int) flag);
         }
 
         /// <summary>
-        /// The index argument is used as a bit mask. The result is true if any bit of the mask is
-        /// set in the property value.
+        /// The result is true if any bit of the mask is set in the property value.
         /// </summary>
-        private bool isSetBitAtIndex(SynDeviceProperty property, int index)
+        private bool isAnyBitSet(SynDeviceProperty property, int mask)
         {
-            return (GetPropertyValue(property) & index) > 0;
+            return (GetPropertyValue(property) & mask) > 0;
         }        
         
-        private bool isSetBitAtIndex(AdditionalProperty property, int index)
+        private bool isAnyBitSet(AdditionalProperty property, int mask)
         {
-            return (GetPropertyValue(property) & index) > 0;
+            return (GetPropertyValue(property) & mask) > 0;
         }
         
         public void SetProperty(SynDeviceProperty property, int value)
