@@ -12,7 +12,7 @@ namespace UsageTacking.Domain.Classes.OOBE
     {
         private const string StatsPath = @"Microsoft\Windows\CurrentVersion\OOBE\Stats";
 
-        private const string EndTimeStap = "EndTimeStamp";
+        private const string EndTimeStamp = "EndTimeStamp";
 
         /// <summary>
         /// Setup counts as finished only when the EndTimeStamp value exists; its content is
@@ -23,7 +23,7 @@ namespace UsageTacking.Domain.Classes.OOBE
             try
             {
                 var registryService = new RegistryServiceClass(false, Registry.LocalMachine, RootPath, StatsPath);
-                object regVal = registryService.GetRegistryValue(EndTimeStap);
+                object regVal = registryService.GetRegistryValue(EndTimeStamp);
                 return regVal != null;
             }
             catch
