@@ -1,4 +1,20 @@
-namespace GarriVel.AlienFX.Controller{using System.Linq;using System;using System.Collections;using System.Collections.Generic;using System.Drawing;using System.Threading;using System.Windows.Forms;using GarriVel.AlienFX.Communication;using GarriVel.AlienFX.DeviceDiscovery;using GarriVel.AlienFX.Tools;using GarriVel.AlienFX.Tools.Classes;using GarriVel.MasterIOBoard.Communication;using GarriVel.Tools;internal enum LightsZoneControllerMode {Idle, Working, Disabling}
+namespace GarriVel.AlienFX.Controller
+{
+using System.Linq;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Threading;
+using System.Windows.Forms;
+using GarriVel.AlienFX.Communication;
+using GarriVel.AlienFX.DeviceDiscovery;
+using GarriVel.AlienFX.Tools;
+using GarriVel.AlienFX.Tools.Classes;
+using GarriVel.MasterIOBoard.Communication;
+using GarriVel.Tools;
+
+internal enum LightsZoneControllerMode {Idle, Working, Disabling}
 public class LightsZoneController : IDisposable {
     public string ActiveTheme {
         get {
@@ -20,7 +36,7 @@ public class LightsZoneController : IDisposable {
     private bool _initializing;
     private readonly Thread _threadUpdateApp;
     private readonly AlienFXDeviceRepository deviceRepository;
-    private bool wasSuccessfulLastConnectionAttemp;
+    private bool wasSuccessfulLastConnectionAttempt;
 
     public CommunicationService CommunicationService {
         get;
@@ -335,7 +351,7 @@ public class LightsZoneController : IDisposable {
                 // the mask is 0b1001 = 9. LED IDs of 31 or more would not fit in the int.
                 if ((Utils.ConvertHexToInt(zone.Flags) & 0x8000) != 0) {
                     excludedLEDs = zonesGroupsRows.Select(zoneGroupRow => zoneGroupRow.GroupsRow.GetLedsRows()).
-                      Aggregate(excludedLEDs, (current1, ledsRows) => ledsRows.Aggregate(current1, (current, ledRow) => current | (1 << ledRow.LedID)));
+                      Aggregate(excludedLEDs, (mask, ledsRows) => ledsRows.Aggregate(mask, (ledMask, ledRow) => ledMask | (1 << ledRow.LedID)));
 
                     continue;
                 }
@@ -408,7 +424,7 @@ public class LightsZoneController : IDisposable {
         bool successful = false;
         // Reset first; SetVisualization ORs each device's result into this flag, so it is true
         // when at least one device accepted its data.
-        wasSuccessfulLastConnectionAttemp = false;
+        wasSuccessfulLastConnectionAttempt = false;
 
         foreach (KeyValuePair<string, List<byte[]>> pair in packets) {
             VisualizationData visualizationData = CreateVisualizationData(resetModifiers, Tempo, overridePowerState, pair.Value);
@@ -421,7 +437,7 @@ public class LightsZoneController : IDisposable {
     public virtual bool SetVisualization(string pid, VisualizationData visualizationData) {
         // Assigning with |= keeps the flag true once any device in the current round has
         // succeeded.
-        return wasSuccessfulLastConnectionAttemp |= CommunicationService.SetVisualization(pid, visualizationData);
+        return wasSuccessfulLastConnectionAttempt |= CommunicationService.SetVisualization(pid, visualizationData);
     }
 
     public virtual VisualizationData CreateVisualizationData(ResetModifiers modifiers, int tempo, bool overridePowerState, List<byte[]> packets) {
@@ -550,7 +566,7 @@ public class LightsZoneController : IDisposable {
 
     public virtual bool SendCurrentVisualization() {
         bool result = false;
-        wasSuccessfulLastConnectionAttemp = false;
+        wasSuccessfulLastConnectionAttempt = false;
         getAllConnectedDevices().ForEach(device => result |= sendCurrentVisualization(device.ProductId, device.DeviceType));
         return result;
     }
@@ -628,7 +644,7 @@ public class LightsZoneController : IDisposable {
 
         // This returns the outcome of the last send round. It only reflects this refresh if the
         // refresh sends synchronously.
-        return wasSuccessfulLastConnectionAttemp;
+        return wasSuccessfulLastConnectionAttempt;
     }
 
     public void ProcessLostGotFocus(string gotFocusApplicationName) {
@@ -681,7 +697,7 @@ public class LightsZoneController : IDisposable {
         }
     }
 
-    public bool ThemHasFixedZones() {
+    public bool ThemeHasFixedZones() {
         return _visualizationManager.HasThemeFixedZones();
     }
 

@@ -342,7 +342,7 @@ namespace GarriVel.GalraLix.Controller
       // Hidden only while a basic theme is active and monitoring is on.
       enableMenuItem.Visible = !lightZoneController.ActiveThemeIsBasicTheme || !monitoringEnabled;
 
-      keepFixedZonesOnMenuItem.Visible = lightZoneController.ThemHasFixedZones();
+      keepFixedZonesOnMenuItem.Visible = lightZoneController.ThemeHasFixedZones();
     }
 
     private void initializeTrayIcon()
