@@ -426,7 +426,7 @@ namespace GarriVel.AlienFX.Tools
         }
         #endregion
 
-        #region svc64
+        #region 64-bit OS
         /// <summary>
         /// Field order and sizes must match the native SYSTEM_INFO structure.
         /// </summary>

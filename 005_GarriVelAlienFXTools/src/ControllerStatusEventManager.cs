@@ -11,9 +11,9 @@ namespace GarriVel.AlienFX.Tools
     {
         public void Disable()
         {
-            var dce = new NamedEvent("DISABLE_CONTROLLER", true, false);
-            dce.Set();
-            dce.Handle.Close();
+            var controllerEvent = new NamedEvent("DISABLE_CONTROLLER", true, false);
+            controllerEvent.Set();
+            controllerEvent.Handle.Close();
             // Nothing ever sets this local event, so the wait always times out and acts as a
             // one-second pause after signalling.
             using (var resetEvent = new AutoResetEvent(false))
@@ -25,20 +25,20 @@ namespace GarriVel.AlienFX.Tools
 
         public void Enable()
         {
-            var dce = new NamedEvent("ENABLE_CONTROLLER", true, false);
-            dce.Set();
+            var controllerEvent = new NamedEvent("ENABLE_CONTROLLER", true, false);
+            controllerEvent.Set();
         }
 
         public void Loaded()
         {
-            var dce = new NamedEvent("UPDATE_CONTROLLER_LOADED", true, false);
-            dce.Set();
+            var controllerEvent = new NamedEvent("UPDATE_CONTROLLER_LOADED", true, false);
+            controllerEvent.Set();
         }
 
         public void QuickChangeActiveThemeSet()
         {
-            var dce = new NamedEvent("UPDATE_QUICKCHANGE_ACTIVETHEME_SET", true, false);
-            dce.Set();
+            var controllerEvent = new NamedEvent("UPDATE_QUICKCHANGE_ACTIVETHEME_SET", true, false);
+            controllerEvent.Set();
         }
     }
 }

@@ -373,7 +373,7 @@ namespace GarriVel.AlienFX.Tools
     /// </summary>
     public class HotKeysManager
     {
-        #region hot key constants declaraion
+        #region hot key constants declaration
         
         //this is for the hot key to work
         [System.Runtime.InteropServices.DllImport("user32", SetLastError = true)]

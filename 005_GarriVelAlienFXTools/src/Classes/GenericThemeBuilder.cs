@@ -65,7 +65,7 @@ namespace GarriVel.AlienFX.Tools.Classes
 
                 var led = ds.Leds.AddLedsRow(element.Key, lightName, description, group);
 
-                // With bits 1 and 2 of SupportedActions set, bitOptions2 is 4 | 16 | 32 | 64 =
+                // With bits 1 and 2 of SupportedActions set, actionBitOptions is 4 | 16 | 32 | 64 =
                 // 0x74 ("0074") and bitOptions is 0x2077 ("2077"). With neither bit set they are
                 // "0004" and "2007".
                 var bitOptions = 4u;
@@ -79,20 +79,20 @@ namespace GarriVel.AlienFX.Tools.Classes
                     bitOptions |= 64u;
                 // Snapshot taken before the 0x2007 bits are added. The default zone stores both
                 // values; the new-email zone stores only the full one.
-                var bitOptions2 = bitOptions;
+                var actionBitOptions = bitOptions;
                 bitOptions |= 0x2007u;
 
                 // k numbers zones from 1 in the order of device.Lights, independent of the light
                 // keys.
-                var zone = ds.Zones.AddZonesRow(defaultVisualizationRow, k.ToString(CultureInfo.InvariantCulture), true, bitOptions2.ToString("X4"), false, k, bitOptions.ToString("X4"));
+                var zone = ds.Zones.AddZonesRow(defaultVisualizationRow, k.ToString(CultureInfo.InvariantCulture), true, actionBitOptions.ToString("X4"), false, k, bitOptions.ToString("X4"));
 
                 ds.ZonesGroups.AddZonesGroupsRow(zone, @group);
 
                 var realColor = new StringColorToRealColorConverterClass().Convert(color, DeviceModels.Ufo1);
                 ds.Actions.AddActionsRow(zone, setColorActionTypeRow, realColor.ToString(), "#FF000000", 0);
-                var zone2 = ds.Zones.AddZonesRow(newEmailVisualizationRow, k.ToString(CultureInfo.InvariantCulture), true, bitOptions.ToString("X4"), false, k, 0.ToString("X4"));
+                var emailZone = ds.Zones.AddZonesRow(newEmailVisualizationRow, k.ToString(CultureInfo.InvariantCulture), true, bitOptions.ToString("X4"), false, k, 0.ToString("X4"));
 
-                ds.ZonesGroups.AddZonesGroupsRow(zone2, @group);
+                ds.ZonesGroups.AddZonesGroupsRow(emailZone, @group);
                 k++;
             }
         }

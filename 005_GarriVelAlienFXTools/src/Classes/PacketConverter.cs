@@ -56,9 +56,9 @@ namespace GarriVel.AlienFX.Tools.Classes
                 // The turn-off report goes in the zone after the highest zone used. For zones 0..2
                 // it lands in zone 3.
                 usedZoneID += 1;
-                var aux = ConvertToByteArray(ActionEnum.HoldAndTurnOff, usedZoneID, 0, ledsUsed, "#FF000000",
+                var turnOffReport = ConvertToByteArray(ActionEnum.HoldAndTurnOff, usedZoneID, 0, ledsUsed, "#FF000000",
                                              "#FF000000", true);
-                result.AddRange(aux);
+                result.AddRange(turnOffReport);
             }
 
             return result;
