@@ -31,11 +31,11 @@ namespace GarriVel.AlienFusion.Domain.impl
 		IPowerPlan getActiveFrom(IEnumerable<IPowerPlan> plans)
 		{
 			var active_scheme = api.PowerGetActiveScheme();
-			foreach (var one in plans)
+			foreach (var plan in plans)
 			{
-				if (one.Id == active_scheme)
+				if (plan.Id == active_scheme)
 				{
-					return one;
+					return plan;
 				}
 			}
 			throw new Exception("could not find active plan");

@@ -47,11 +47,11 @@ namespace GarriVel.AlienFusion.Domain.impl
 		{
 			foreach (var subGroup in SubGroups)
 			{
-				foreach (var one in subGroup.Settings)
+				foreach (var candidate in subGroup.Settings)
 				{
-					if (one.Id.Equals(setting))
+					if (candidate.Id.Equals(setting))
 					{
-						return one;
+						return candidate;
 					}
 				}
 			}
@@ -73,9 +73,9 @@ namespace GarriVel.AlienFusion.Domain.impl
 		{
 			set
 			{
-				foreach (var sg in SubGroups)
+				foreach (var subGroup in SubGroups)
 				{
-					foreach (var setting in sg.Settings)
+					foreach (var setting in subGroup.Settings)
 					{
 						// Stealth on disables every setting, and stealth off enables every
 						// setting. Turning stealth off also re-enables PasswordOnWake after
