@@ -36,12 +36,12 @@ namespace GarriVel.TouchPad.App.Presenters {
     /// the view's list.
     /// </summary>
     public void load() {
-      IList<ViewType> c = new List<ViewType>();
-      c.Add(ViewType.Tapping);
-      c.Add(ViewType.Sensitivity);
-      c.Add(ViewType.Virtual_Scrolling);
+      IList<ViewType> links = new List<ViewType>();
+      links.Add(ViewType.Tapping);
+      links.Add(ViewType.Sensitivity);
+      links.Add(ViewType.Virtual_Scrolling);
 
-      view.Links = c;
+      view.Links = links;
     }
   }
 }
