@@ -51,10 +51,10 @@ namespace GarriVel.AlienFX.ModelResources
                         {
                             if(reader.Name== "Model")
                             {
-                                string m = reader.Value;
+                                string thumbModel = reader.Value;
                                 // A different model ends the attribute scan and moves on to the
                                 // next element.
-                                if(model!=m)
+                                if(model!=thumbModel)
                                     break; // not matching 
                             }                            
                             if (reader.Name == "Image")
