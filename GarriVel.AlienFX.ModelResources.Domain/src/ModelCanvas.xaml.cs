@@ -205,11 +205,11 @@ namespace GarriVel.AlienFX.ModelResources.Domain
                 return;
             }
 
-            var cnt = VisualTreeHelper.GetChildrenCount(parent);
+            var childCount = VisualTreeHelper.GetChildrenCount(parent);
             // An exception ends the walk of the remaining siblings at this level and is swallowed.
             try
             {
-                for (int i = 0; i < cnt; i++)
+                for (int i = 0; i < childCount; i++)
                 {
                     var child = VisualTreeHelper.GetChild(parent, i);
                     if (child is FrameworkElement)
