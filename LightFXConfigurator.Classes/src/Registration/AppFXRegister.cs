@@ -52,8 +52,8 @@ namespace LightFXConfigurator.Classes.Registration
                 //third check: add an entry to list file
                 appFXListFile.Add(new AppFXData(appName, originalFileName, appType));
 
-                ConfigFileListSerializer sr = new ConfigFileListSerializer();
-                return sr.Serialize(appFXListFile, AppFXListFile);
+                ConfigFileListSerializer serializer = new ConfigFileListSerializer();
+                return serializer.Serialize(appFXListFile, AppFXListFile);
 
             }
             catch { }
@@ -68,8 +68,8 @@ namespace LightFXConfigurator.Classes.Registration
         /// </summary>
         private bool createAConfigFileCopy(string appName, string originalFileName)
         {
-            ConfigFileCopier cfc = new ConfigFileCopier();
-            return cfc.CopyToUserFolder(appName, originalFileName, true);
+            ConfigFileCopier copier = new ConfigFileCopier();
+            return copier.CopyToUserFolder(appName, originalFileName, true);
         }
         
     }
