@@ -194,8 +194,7 @@ namespace GarriVel.AlienFX.Tools
 
         private long ConvertHexToInt(string hexNumber)
         {
-            long result = long.Parse(hexNumber, NumberStyles.HexNumber);
-            return result;
+            return long.Parse(hexNumber, NumberStyles.HexNumber);
         }
 
         /// <summary>

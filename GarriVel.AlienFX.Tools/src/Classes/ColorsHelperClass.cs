@@ -62,8 +62,7 @@ namespace GarriVel.AlienFX.Tools.Classes
                 return null;
             // Palette keys have no '#', so "#FFFF0000" is looked up as "FFFF0000"; the match is
             // exact and case-sensitive.
-            ColorData colorData = Colors.Find(x => x.ColorToShow == colorToShow.Replace("#", ""));
-            return colorData;
+            return Colors.Find(x => x.ColorToShow == colorToShow.Replace("#", ""));
         }
     }
 }

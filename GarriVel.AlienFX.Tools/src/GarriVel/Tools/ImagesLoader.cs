@@ -83,8 +83,7 @@ namespace GarriVel.Tools
                 // GarriVel.AlienFX.Tools.Images.AlienON.png.
                 string fileName = string.Format("GarriVel.AlienFX.Tools.Images.{0}.png", imageName);
 
-                var result = (ImageSource)new ImageSourceConverter().ConvertFrom(executing.GetManifestResourceStream(fileName));
-                return result;
+                return (ImageSource)new ImageSourceConverter().ConvertFrom(executing.GetManifestResourceStream(fileName));
             }
             catch
             {
