@@ -15,7 +15,7 @@ namespace GarriVel.AlienFX.Tools
             // Uses a 12-hour clock with no AM/PM marker and no year.
             get { return DateTime.Now.ToString("MM-dd-hh:mm:ss"); }
         }
-        private static bool LogginEnabled;
+        private static bool LoggingEnabled;
 
         public LogManager()
         {
@@ -75,17 +75,17 @@ namespace GarriVel.AlienFX.Tools
 
         public static void EnableLog()
         {
-            LogginEnabled = true;
+            LoggingEnabled = true;
         }
 
         public void DisableLog()
         {
-            LogginEnabled = false;
+            LoggingEnabled = false;
         }
 
         public static void Log(LogLevel level, string category, string note)
         {
-            if (IsLogginValid()){
+            if (IsLoggingValid()){
 				try {
 					Trace.WriteLine(string.Format("{0:yyyy-MM-dd HH:mm:ss} {1} {2}: {3}", DateTime.Now, level, category, note));
 					Trace.Flush();
@@ -95,7 +95,7 @@ namespace GarriVel.AlienFX.Tools
 			}
         }
 
-        private static bool IsLogginValid()
+        private static bool IsLoggingValid()
         {
             // Debug.Listeners is the same collection as Trace.Listeners.
             return ((LogFileName != null) &&
@@ -105,7 +105,7 @@ namespace GarriVel.AlienFX.Tools
 
         public static void LogIf(bool condition, LogLevel level, string category, string note)
         {
-            if (IsLogginValid()){
+            if (IsLoggingValid()){
                 if (condition){
                     Log(level, category, note);
                 }
@@ -115,7 +115,7 @@ namespace GarriVel.AlienFX.Tools
         public static void LogException(Exception ex)
         {
             // Exceptions are logged only after EnableLog, while Log and LogIf ignore that flag.
-            if (IsLogginValid() && LogginEnabled)
+            if (IsLoggingValid() && LoggingEnabled)
             {
               Log(LogLevel.Fail, ex.TargetSite.Name, ex.Message);
               Indent();

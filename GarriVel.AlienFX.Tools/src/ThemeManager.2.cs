@@ -205,7 +205,7 @@ namespace GarriVel.AlienFX.Tools
             try
             {
                 //Retrieve first dock that is not a compatible device
-                string defaultThemeFileName = createFistNonUnsupportedDeviceTheme(color);
+                string defaultThemeFileName = createFirstNonUnsupportedDeviceTheme(color);
                 if (defaultThemeFileName.Length == 0)
                 {
                     return false; // Error
@@ -224,12 +224,12 @@ namespace GarriVel.AlienFX.Tools
             return false;
         }
 
-        protected string createFistNonUnsupportedDeviceTheme()
+        protected string createFirstNonUnsupportedDeviceTheme()
         {
-            return createFistNonUnsupportedDeviceTheme(ApplicationSettings.DefaultColor);
+            return createFirstNonUnsupportedDeviceTheme(ApplicationSettings.DefaultColor);
         }
 
-        protected string createFistNonUnsupportedDeviceTheme(string color)
+        protected string createFirstNonUnsupportedDeviceTheme(string color)
         {
             // With no valid device, the default DeviceModels value is used. Enum.Parse throws if
             // the device model is not a DeviceModels name.

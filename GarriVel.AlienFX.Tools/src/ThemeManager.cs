@@ -180,7 +180,7 @@ namespace GarriVel.AlienFX.Tools
                 // The order matters: generate the main device file, merge the secondary devices
                 // into it, move it to My Documents, then register it. Each step works on the file
                 // the previous step produced.
-                string tempThemeFile = createFistNonUnsupportedDeviceTheme(color);
+                string tempThemeFile = createFirstNonUnsupportedDeviceTheme(color);
                 if (tempThemeFile.Length == 0)
                     return false;
 
@@ -196,12 +196,12 @@ namespace GarriVel.AlienFX.Tools
             return false;
         }
 
-        protected string createFistNonUnsupportedDeviceTheme()
+        protected string createFirstNonUnsupportedDeviceTheme()
         {
-            return createFistNonUnsupportedDeviceTheme(ApplicationSettings.DefaultColor);
+            return createFirstNonUnsupportedDeviceTheme(ApplicationSettings.DefaultColor);
         }
 
-        protected string createFistNonUnsupportedDeviceTheme(string color)
+        protected string createFirstNonUnsupportedDeviceTheme(string color)
         {
             // With no supported device, the model stays the enum's default value.
             DeviceModels model = default(DeviceModels);

@@ -492,7 +492,7 @@ namespace GarriVel.AlienFX.Tools.Classes
         private LoadingThemeResult loadBaseTheme()
         {
             LoadingThemeResult result = LoadingThemeResult.Failed;
-            string themeFileName = this.createFistNonUnsupportedDeviceTheme();
+            string themeFileName = this.createFirstNonUnsupportedDeviceTheme();
 
             if (themeFileName.Length > 0)
             {
@@ -568,7 +568,7 @@ namespace GarriVel.AlienFX.Tools.Classes
             try
             {
                 this.loadDeviceData(this.themeDS, device.VID, device.PID, null);
-                this.reloadLoadThemeFromDS();
+                this.reloadThemeFromDS();
             }
             catch (Exception ex)
             {
@@ -581,7 +581,7 @@ namespace GarriVel.AlienFX.Tools.Classes
             devices.SetCurrentDevice(model);
         }
 
-        private void reloadLoadThemeFromDS()
+        private void reloadThemeFromDS()
         {
             ignoreDataModifiedEvent = true;
 

@@ -153,7 +153,7 @@ namespace GarriVel.AlienFX.Tools.Controls
         #endregion
         #region Private Methods
 
-        private void selectColotItem(PathRadioButton element, bool rotateIndicator)
+        private void selectColorItem(PathRadioButton element, bool rotateIndicator)
         {
             if (element == null) return;
             if (rotateIndicator)
@@ -411,12 +411,12 @@ namespace GarriVel.AlienFX.Tools.Controls
         /// </summary>
         private void colorItem_Checked(object sender, RoutedEventArgs e)
         {
-            selectColotItem(sender as PathRadioButton, true);
+            selectColorItem(sender as PathRadioButton, true);
         }
 
         private void colorItem_Click(object sender, RoutedEventArgs e)
         {
-            selectColotItem(sender as PathRadioButton, true);
+            selectColorItem(sender as PathRadioButton, true);
         }
 
         private void colorItem_MouseRightButtonUp(object sender, MouseButtonEventArgs e)
@@ -434,13 +434,13 @@ namespace GarriVel.AlienFX.Tools.Controls
             {
                 // An item that is already checked raises no Checked event, so it is applied here.
                 if (itemPath.IsChecked == true)
-                    selectColotItem(itemPath, true);
+                    selectColorItem(itemPath, true);
                 else
                     itemPath.IsChecked = true;
             }
             else
             {
-                selectColotItem(itemPath, false);
+                selectColorItem(itemPath, false);
             }
             colorToChange = tempColor;
         }
