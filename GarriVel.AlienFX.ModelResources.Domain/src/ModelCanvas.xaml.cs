@@ -65,10 +65,10 @@ namespace GarriVel.AlienFX.ModelResources.Domain
         public ModelCanvas()
         {
             InitializeComponent();
-            initDefautlCanvas();
+            initDefaultCanvas();
         }
 
-        private void initDefautlCanvas()
+        private void initDefaultCanvas()
         {
             loadUnsupportedDeviceModel();
         }
@@ -284,7 +284,7 @@ namespace GarriVel.AlienFX.ModelResources.Domain
             }
         }
 
-        private void onIndependetLedClicked(Path path)
+        private void onIndependentLedClicked(Path path)
         {
             if (IndependetLedClicked != null)
             {
@@ -292,7 +292,7 @@ namespace GarriVel.AlienFX.ModelResources.Domain
             }
         }
 
-        private void onIndependetLedMaskClicked(FrameworkElement mask)
+        private void onIndependentLedMaskClicked(FrameworkElement mask)
         {
             if (IndependetLedMaskClicked != null)
             {
@@ -343,12 +343,12 @@ namespace GarriVel.AlienFX.ModelResources.Domain
 
         private void independentLedMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            onIndependetLedClicked(sender as Path);
+            onIndependentLedClicked(sender as Path);
         }
 
         private void independentLedMaskMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            onIndependetLedMaskClicked(sender as FrameworkElement);
+            onIndependentLedMaskClicked(sender as FrameworkElement);
         }
 
         private void ledGadgetControlMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
