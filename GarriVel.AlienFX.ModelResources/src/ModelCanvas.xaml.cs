@@ -32,10 +32,10 @@ namespace GarriVel.AlienFX.ModelResources
         {
             InitializeComponent();
 
-            InitDefautlCanvas();
+            InitDefaultCanvas();
         }
 
-        private void InitDefautlCanvas()
+        private void InitDefaultCanvas()
         {
             Content = new UnsupportedCanvas();
         }
