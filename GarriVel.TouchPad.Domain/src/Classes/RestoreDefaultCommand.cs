@@ -21,7 +21,7 @@ namespace GarriVel.TouchPad.Domain.Classes
         { 
             restoreTappingProperties();
             restoreSensitivityProperties();
-            restoreVirtualSrollingProperties();
+            restoreVirtualScrollingProperties();
         }
         
         private void restoreTappingProperties()
@@ -40,7 +40,7 @@ namespace GarriVel.TouchPad.Domain.Classes
             sensitivityModel.newCommandToSetFingerPressureWith(DefaultValues.touchSensitivity).execute();
         }
         
-        private void restoreVirtualSrollingProperties()
+        private void restoreVirtualScrollingProperties()
         {
             virtualScrollingModel.newCommandToSetVerticalScrollingWith(getScrollingFlagsFor(DefaultValues.isVerticalScrollingEnabled)).execute();
             virtualScrollingModel.newCommandToSetHorizontalScrollingWith(getScrollingFlagsFor(DefaultValues.isHorizontalScrollingEnabled)).execute();
