@@ -99,14 +99,14 @@ namespace GarriVel.AlienFX.ModelResources
         private void setChassisColorIfSupported(string modelName)
         {
             string imageName = ObjectFactory.NewImageNameFormatter().ToString(GarriVel.CommandCenter.Tools.ImageType.Icon, modelName);
-            string chasisImagePath = String.Format("pack://application:,,,/EvroNex;component/{0}/{1}", modelName, imageName);
-            if (!GarriVel.Tools.Classes.ObjectFactory.NewAppResources().ExistsResourceStream(chasisImagePath))
+            string chassisImagePath = String.Format("pack://application:,,,/EvroNex;component/{0}/{1}", modelName, imageName);
+            if (!GarriVel.Tools.Classes.ObjectFactory.NewAppResources().ExistsResourceStream(chassisImagePath))
                 return;
             System.Windows.Controls.Image imageBack = GetRealCanvas().FindName("imageBackground") as System.Windows.Controls.Image;
             if (imageBack == null)
                 return;
 
-	        imageBack.Source = new BitmapImage(new Uri(chasisImagePath, UriKind.Absolute));
+	        imageBack.Source = new BitmapImage(new Uri(chassisImagePath, UriKind.Absolute));
         }
 
         /// <summary>
