@@ -47,10 +47,10 @@ namespace GarriVel.AlienFX.Tools
         {
             get
             {
-                foreach (var asblyName in Assembly.GetExecutingAssembly().GetReferencedAssemblies())
+                foreach (var assemblyName in Assembly.GetExecutingAssembly().GetReferencedAssemblies())
                 {
-                    if (asblyName.ToString().StartsWith("AlienFX.ModelResources.Domain"))
-                        return asblyName.ToString();
+                    if (assemblyName.ToString().StartsWith("AlienFX.ModelResources.Domain"))
+                        return assemblyName.ToString();
                 }
                 return "";
             }

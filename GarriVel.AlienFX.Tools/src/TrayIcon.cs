@@ -29,12 +29,12 @@ namespace GarriVel.AlienFX.Tools
         /// <summary>
         /// Stores the type of the last balloon so that a click only reacts to error balloons.
         /// </summary>
-        private ToolTipIcon _lastBallonShown;
+        private ToolTipIcon _lastBalloonShown;
 
         public TrayIcon()
         {
             _icon = new NotifyIcon();
-            _lastBallonShown = ToolTipIcon.None;
+            _lastBalloonShown = ToolTipIcon.None;
             Initialize();
         }
 
@@ -131,7 +131,7 @@ namespace GarriVel.AlienFX.Tools
 
             _icon.BalloonTipIcon = iconType;
 
-            _lastBallonShown = iconType;
+            _lastBalloonShown = iconType;
             _icon.BalloonTipText = text;
             _icon.ShowBalloonTip(_timeOut);
         }
@@ -145,7 +145,7 @@ namespace GarriVel.AlienFX.Tools
         private void icon_BalloonTipClicked(object sender, EventArgs e)
         {
             // Only error balloons in full mode open the communication error details.
-            if (_lastBallonShown != ToolTipIcon.Error) { return; }
+            if (_lastBalloonShown != ToolTipIcon.Error) { return; }
             if (UIModeServiceProvider.IsFullMode == false) { return; }
 
             string msg = BallonClickedText;

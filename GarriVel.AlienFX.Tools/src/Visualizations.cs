@@ -103,8 +103,8 @@ namespace GarriVel.AlienFX.Tools
             if (UIModeServiceProvider.IsFullMode && !isIEWarningDisplayed)
             {
               isIEWarningDisplayed = true;
-              string tekstIEInfo = Resources.IEVistaInfo;
-              MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), tekstIEInfo, MsgBoxIcon.Information);              
+              string ieInfoText = Resources.IEVistaInfo;
+              MsgBox.Show(ApplicationSettings.ProductName.ToUpper(), ieInfoText, MsgBoxIcon.Information);              
             }
             themeDataset.Visualizations.RemoveVisualizationsRow(visualizationsRow);
             onDataModified(true);

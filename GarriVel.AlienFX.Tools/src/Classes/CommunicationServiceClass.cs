@@ -90,7 +90,7 @@ namespace GarriVel.AlienFX.Tools.Classes
 
     #endregion
 
-    #region connection controll
+    #region connection control
     
     /// <summary>
     /// Every device is tried. The result is true if at least one ConnectIfNeeded returned true.

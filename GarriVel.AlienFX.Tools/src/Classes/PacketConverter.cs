@@ -31,16 +31,16 @@ namespace GarriVel.AlienFX.Tools.Classes
                 var leds = fillLedsBytes(packetData, ref ledsUsed);
                 foreach (ThemeDataset.ActionsRow action in packetData.Actions)
                 {
-                    var commnadData = new byte[REPORT_LENGTH];
-                    commnadData[0] = CommandData;
-                    commnadData[1] = (byte) action.ActionTypeID;
-                    commnadData[2] = prepareZoneIDDurationByte(packetData.ZoneID, action.Duration);
-                    commnadData[3] = leds[0];
-                    commnadData[4] = leds[1];
-                    commnadData[5] = leds[2];
-                    fillColorsBytes(commnadData, action.Color1, action.Color2);
+                    var report = new byte[REPORT_LENGTH];
+                    report[0] = CommandData;
+                    report[1] = (byte) action.ActionTypeID;
+                    report[2] = prepareZoneIDDurationByte(packetData.ZoneID, action.Duration);
+                    report[3] = leds[0];
+                    report[4] = leds[1];
+                    report[5] = leds[2];
+                    fillColorsBytes(report, action.Color1, action.Color2);
                     usedZoneID = (byte) Math.Max(packetData.ZoneID, usedZoneID);
-                    result.Add(commnadData);
+                    result.Add(report);
                 }
                 if (packetData.Loop)
                 {
@@ -70,15 +70,15 @@ namespace GarriVel.AlienFX.Tools.Classes
             var result = new List<byte[]>();
             var ledsGroup = fillLedsBytes(leds);
             
-            var commnadData = new byte[REPORT_LENGTH];
-            commnadData[0] = CommandData;
-            commnadData[1] = (byte) actionType;
-            commnadData[2] = prepareZoneIDDurationByte(zoneID, duration);
-            commnadData[3] = ledsGroup[0];
-            commnadData[4] = ledsGroup[1];
-            commnadData[5] = ledsGroup[2];
-            fillColorsBytes(commnadData, color1, color2);
-            result.Add(commnadData);
+            var report = new byte[REPORT_LENGTH];
+            report[0] = CommandData;
+            report[1] = (byte) actionType;
+            report[2] = prepareZoneIDDurationByte(zoneID, duration);
+            report[3] = ledsGroup[0];
+            report[4] = ledsGroup[1];
+            report[5] = ledsGroup[2];
+            fillColorsBytes(report, color1, color2);
+            result.Add(report);
 
             if(loop)
             {

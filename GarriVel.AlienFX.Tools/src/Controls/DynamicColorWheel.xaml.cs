@@ -85,7 +85,7 @@ namespace GarriVel.AlienFX.Tools.Controls
 
         private List<ColorData> colors;
         private List<RadioButton> radioButtons;
-        private bool fireColorChangeEvet = true;
+        private bool fireColorChangeEvent = true;
 
         private double segments;
         private double segmentsWidth;
@@ -163,7 +163,7 @@ namespace GarriVel.AlienFX.Tools.Controls
 
             // The colour is applied even while events are suppressed; only the notification is
             // skipped.
-            if (!fireColorChangeEvet) return;
+            if (!fireColorChangeEvent) return;
             onSelectedColorChanged(PrimaryColor, SecondaryColor);
         }
 
@@ -238,7 +238,7 @@ namespace GarriVel.AlienFX.Tools.Controls
         private void calculateRadiusesAndSegmentLists(Point origin, out double internalRadius, out double externalRadius, out List<Segment> segmentList, out List<Segment> darkSegmentList)
         {
             externalRadius = (Width) / 2;
-            var outherCircle = new Size(externalRadius, externalRadius);
+            var outerCircle = new Size(externalRadius, externalRadius);
             var middleRadius = (Width) / 2.4;
             var middleCircle = new Size(middleRadius, middleRadius);
             internalRadius = (Width) / 3;
@@ -257,7 +257,7 @@ namespace GarriVel.AlienFX.Tools.Controls
             var midArrow = getPointForStep(1.3, origin, middleRadius);
             var midEnd = getPointForStep(0.3, origin, middleRadius);
 
-            getSegmentList(start,arrow, outherCircle, midArrow, innerStart,innerEnd, innerCircle,midEnd, middleCircle, out segmentList, out darkSegmentList);
+            getSegmentList(start,arrow, outerCircle, midArrow, innerStart,innerEnd, innerCircle,midEnd, middleCircle, out segmentList, out darkSegmentList);
         }
 
         private void getSegmentList(Point externalStart, Point externalEnd, Size externalSize, Point arrowPoint, Point internalEnd, Point internalStart, Size internalSize, Point featherPoint, Size middleSize, out List<Segment> segmentList, out List<Segment> darkSegmentList)
@@ -355,9 +355,9 @@ namespace GarriVel.AlienFX.Tools.Controls
             // Checking the item raises Checked, which re-applies the colour and rotates the
             // indicator; the flag keeps that from being reported to the host. An item that is
             // already checked raises nothing.
-            fireColorChangeEvet = false;
+            fireColorChangeEvent = false;
             (radioButtons[index]).IsChecked = true;
-            fireColorChangeEvet = true;
+            fireColorChangeEvent = true;
         }
         #endregion
         #region Animations

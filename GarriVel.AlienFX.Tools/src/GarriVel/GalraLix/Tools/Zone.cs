@@ -420,7 +420,7 @@ namespace GarriVel.AlienFX.Tools
             }
 
             // Looping is on, so we just screw around with the iteration count
-            int localiteration = (count != 0) ? iteration % count : 0;
+            int localIteration = (count != 0) ? iteration % count : 0;
 
             // We are going to figure out which action needs to be displayed based on this iteration number.
             // If here are 1,00 frames of preview, and this is frame 1023, then we need to play frame 23 of the next action
@@ -437,10 +437,10 @@ namespace GarriVel.AlienFX.Tools
             {
                 int oldCount = count;                   // Caculate what the previous frame value was, for passing into the GetColorForIteration
                 count += _actions[i].PreviewFrames;
-                if (count >= localiteration)            // If we have stepped past the iteration, we are in the right spot (this one hits when count == iteration as well)
+                if (count >= localIteration)            // If we have stepped past the iteration, we are in the right spot (this one hits when count == iteration as well)
                 {
                     found = true;
-                    ret = _actions[i].GetColorForIteration(localiteration - oldCount);
+                    ret = _actions[i].GetColorForIteration(localIteration - oldCount);
                 }
             }
 
