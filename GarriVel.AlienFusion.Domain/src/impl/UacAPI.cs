@@ -36,13 +36,13 @@ namespace GarriVel.AlienFusion.Domain.impl
         /// </summary>
         private bool canSetPasswordOnWake()
         {
-            bool currentPassordOnWake = this.passwordOnWake;
-            this.passwordOnWake = !currentPassordOnWake;
-            if (this.passwordOnWake == currentPassordOnWake)
+            bool currentPasswordOnWake = this.passwordOnWake;
+            this.passwordOnWake = !currentPasswordOnWake;
+            if (this.passwordOnWake == currentPasswordOnWake)
             {
                 return false;
             }
-            this.passwordOnWake = currentPassordOnWake;
+            this.passwordOnWake = currentPasswordOnWake;
             return true;
         }
 
