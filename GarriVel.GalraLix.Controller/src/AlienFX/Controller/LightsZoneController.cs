@@ -216,7 +216,7 @@ public class LightsZoneController : IDisposable {
         _updatingEffects = LightsZoneControllerMode.Idle;
     }
 
-    private bool lightsAreDifferentsFromDefault(string productID) {
+    private bool lightsAreDifferentFromDefault(string productID) {
         // When the device cannot report its colours, the lights are treated as changed and the
         // fixed effects are always rewritten.
         if (!CommunicationService.CanReadLigthsColors(productID)) {
@@ -269,7 +269,7 @@ public class LightsZoneController : IDisposable {
 
     private bool updateFixedVisualizations(string productID) {
         // When the lights already match the defaults the EEPROM is left untouched.
-        if (!lightsAreDifferentsFromDefault(productID)) {
+        if (!lightsAreDifferentFromDefault(productID)) {
             return true;
         }
 
@@ -476,7 +476,7 @@ public class LightsZoneController : IDisposable {
         defaultZonesList.Add(pid, getCommandsFromPackets(selectedpackets, false, 0));
     }
 
-    public void SetDefaultVizualization() {
+    public void SetDefaultVisualization() {
         // The packets are rebuilt under the same lock as the focus worker's updates.
         lock (_syncObject) {
             createAndSetVisualization(ResetModifiers.ResetState, false, getDefaultZonesList(false));

@@ -284,7 +284,7 @@ namespace GarriVel.GalraLix.Controller
         }
         string modeNameInParenthesis = $"{(UIModeServiceProvider.IsFullMode ? " (" + Resources.DisabledMode + ")" : "")}";
         setTrayIconAndTooltip(ImagesLoader.AlienOFFIcon, $"{ApplicationSettings.ProductName}{modeNameInParenthesis}");
-        if (sendDefault) lightZoneController.SetDefaultVizualization();
+        if (sendDefault) lightZoneController.SetDefaultVisualization();
         // When closing, the Disabled setting is left as it was, so the next start restores the
         // user's choice rather than a disabled state.
         if(!closing) setDisabledState(true);
