@@ -50,7 +50,7 @@ namespace GarriVel.TouchPad.Domain
         /// <summary>
         /// Low bezel corner of the sensor, in device coordinates.
         /// </summary>
-        Point SensorOrigingPoint { get; }
+        Point SensorOriginPoint { get; }
         
         Point SensorEndPoint { get; }
         

@@ -15,7 +15,7 @@ namespace GarriVel.TouchPad.App.Presenters {
       View.IsEnabledCoasting            = Model.IsEnabledCoasting;
       View.IsEnabledEdgeMotion          = Model.IsEnabledEdgeMotion;
       View.ScrollingSpeed               = Model.ScrollingSpeed;
-      View.SetScrollingRegion(Model.SensorOrigingPoint, Model.SensorEndPoint);
+      View.SetScrollingRegion(Model.SensorOriginPoint, Model.SensorEndPoint);
       View.VerticalScrollSize           = Model.VerticalScrollSize;
       View.HorizontalScrollSize         = Model.HorizontalScrollSize;
       View.ScrollItemUnderPointer       = Model.ScrollItemUnderPointer;

@@ -80,7 +80,7 @@ namespace GarriVel.TouchPad.Domain.Classes
         /// <summary>
         /// Built from the device's low bezel values, given as integer coordinates.
         /// </summary>
-        public Point SensorOrigingPoint
+        public Point SensorOriginPoint
         {  
             get
             {
@@ -92,7 +92,7 @@ namespace GarriVel.TouchPad.Domain.Classes
         }
         
         /// <summary>
-        /// Built from the device's high bezel values. Together with SensorOrigingPoint it bounds
+        /// Built from the device's high bezel values. Together with SensorOriginPoint it bounds
         /// the sensor area.
         /// </summary>
         public Point SensorEndPoint
