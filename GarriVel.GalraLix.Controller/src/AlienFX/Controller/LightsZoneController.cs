@@ -349,7 +349,7 @@ public class LightsZoneController : IDisposable {
                 // A zone whose flags have bit 0x8000 set is not lit: its LEDs are ORed into a
                 // bitmask (LED n sets bit 1 << n) and the zone gets no packet. For LEDs 0 and 3
                 // the mask is 0b1001 = 9. LED IDs of 31 or more would not fit in the int.
-                if ((Utils.ConvertHexToInt(zone.Flags) & 0x8000) != 0) {
+                if ((Utils.ConvertHexToInt(zone.Flags) & (int) ZoneFlags.PasiveZone) != 0) {
                     excludedLEDs = zonesGroupsRows.Select(zoneGroupRow => zoneGroupRow.GroupsRow.GetLedsRows()).
                       Aggregate(excludedLEDs, (mask, ledsRows) => ledsRows.Aggregate(mask, (ledMask, ledRow) => ledMask | (1 << ledRow.LedID)));
 
@@ -371,7 +371,7 @@ public class LightsZoneController : IDisposable {
                 // A non-looping zone with flag bit 0x4000 gets one extra action appended after its
                 // own: type 15, zero duration, both colours black, so the zone ends dark once its
                 // sequence has run.
-                if ((Utils.ConvertHexToInt(zone.Flags) & 0x4000) != 0 && !zone.Loop) {
+                if ((Utils.ConvertHexToInt(zone.Flags) & (int) ZoneFlags.ExecutePseudoactionIfNoLoop) != 0 && !zone.Loop) {
                     var actionsCopy = new ThemeDataset.ActionsRow[actions.Length + 1];
                     var table = actions[0].Table as ThemeDataset.ActionsDataTable;
                     // The extra action is only added when the rows belong to an ActionsDataTable;
@@ -379,7 +379,7 @@ public class LightsZoneController : IDisposable {
                     if (table != null) {
                         Array.Copy(actions, 0, actionsCopy, 0, actions.Length);
                         actionsCopy[actionsCopy.Length - 1] = (ThemeDataset.ActionsRow) table.NewRow();
-                        actionsCopy[actionsCopy.Length - 1].ActionTypeID = 15;
+                        actionsCopy[actionsCopy.Length - 1].ActionTypeID = (int) ActionEnum.PlayPowerStatus;
                         actionsCopy[actionsCopy.Length - 1].Duration = 0;
                         actionsCopy[actionsCopy.Length - 1].Color1 = "#" + Color.Black.ToArgb().ToString("X");
                         actionsCopy[actionsCopy.Length - 1].Color2 = "#" + Color.Black.ToArgb().ToString("X");
